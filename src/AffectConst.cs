@@ -1,0 +1,35 @@
+public static class AffectConst 
+{	
+	/// <summary>
+	/// Values are explicit and have gaps, so casting an integer with no matching member gives an
+	/// unnamed value.
+	/// </summary>
+	public enum AFFECT_NAME {
+		AFFECT_STUN = 1,
+		AFFECT_CAUSE_MULTIPLY_DAME = 2,
+		AFFECT_TELEPORTING = 3,
+		AFFECT_WEAKNESS_TOTEM = 4,
+		AFFECT_POISON = 5,
+		AFFECT_SILENT = 7,
+		AFFECT_WRATH_OF_FOREST = 8,
+		AFFECT_ELDRITCH_DOOM = 11,
+		AFFECT_TORNADO = 12,
+		AFFECT_INVISIBLE = 16,
+		AFFECT_PICKPOCKET = 17,
+		AFFECT_BLEEDING = 20,
+		AFFECT_BURROWS = 21,
+		AFFECT_FROZEN = 29,
+		AFFECT_DEATH_AURA = 30,
+		AFFECT_BONE_SKULLS = 32,
+		AFFECT_BURNING = 33,
+		AFFECT_LIFE_TIME = 38,
+		AFFECT_DISEASE = 40,
+		AFFECT_DREAD_AURA = 41,
+		AFFECT_KRAKEN = 42,
+		AFFECT_SPRINGSAP = 43,
+		AFFECT_IGNORE_RESIS = 44,
+		AFFECT_HEAL_COMBAT = 45,
+		AFFECT_DECREASE_COST = 46,
+		AFFECT_ZEAL = 47
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+/// <summary>
+/// Common code and message fields shared by every web-service reply.
+/// </summary>
+[System.Serializable]
+public class WSRootData
+{
+    public int code;
+    public string msg;
+}

@@ -1,0 +1,10 @@
+namespace tdpvp.entity.solider
+{
+    /// <summary>
+    /// Behaviour comes from BaseEnemySolider.
+    /// </summary>
+    public class BaseBossEnemy : BaseEnemySolider
+    {
+        public BaseBossEnemy() { }
+    }
+}

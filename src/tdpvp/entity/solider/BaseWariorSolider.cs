@@ -1,0 +1,13 @@
+using tdpvp.util;
+using tdpvp.util.events;
+
+namespace tdpvp.entity.solider
+{
+    /// <summary>
+    /// Behaviour comes from BaseSolider.
+    /// </summary>
+    public class BaseWariorSolider : BaseSolider
+    {
+
+    }
+}
