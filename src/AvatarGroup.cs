@@ -1,4 +1,5 @@
 using UnityEngine;
+using TowerDefense.Data;
 using UnityEngine.UI;
 
 public class AvatarGroup : MonoBehaviour

@@ -1,4 +1,5 @@
 using UnityEngine;
+using TowerDefense.Data;
 using UnityEngine.SocialPlatforms;
 
 public class GemButton : MonoBehaviour

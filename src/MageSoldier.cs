@@ -113,7 +113,7 @@ public class MageSoldier : BaseSoldier
     public override void UpdateSoldier(SoliderSpecification soldierSpec)
     {
         base.UpdateSoldier(soldierSpec);
-        TowerDefense.Unit.BaseTower ownerTower = TowerDefense.CampaignScene.Instance.GetTower(OwnerId);
+        TowerDefense.Unit.BaseTower ownerTower = CampaignScene.Instance.GetTower(OwnerId);
         if (ownerTower != null)
         {
             TowerDefense.Data.TowerData towerData = ownerTower.TowerData;

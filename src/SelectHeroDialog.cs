@@ -293,12 +293,12 @@ public class SelectHeroDialog : BaseDialog
 
         // These hero types use their own position and scale because their skeletons are sized
         // differently.
-        if (heroData.heroType == (int)DefensePanel.HeroType.Hero_09 || heroData.heroType == (int)DefensePanel.HeroType.Hero_05)
+        if (heroData.heroType == (int)DefensePanel.HeroType.TicketOak || heroData.heroType == (int)DefensePanel.HeroType.Meleys)
         {
             heroPosition = new Vector3(-130, -225, 0);
             heroScale = Vector3.one * 160;
         }
-        else if (heroData.heroType == (int)DefensePanel.HeroType.Hero_07)
+        else if (heroData.heroType == (int)DefensePanel.HeroType.Arya)
         {
             heroPosition = new Vector3(-130, -110, 0);
             heroScale = Vector3.one * 270;

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using TowerDefense.Data;
 
 // Waypoint 系统
 // 主物体上挂载 WaypointManager

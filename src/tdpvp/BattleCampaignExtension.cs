@@ -10,6 +10,7 @@ namespace tdpvp
     using TowerDefense.Data;
     using UnityEngine;
     using UserInfo = TowerDefense.Data.UserInfo;
+    using UserMapInfo = tdpvp.model.user.UserMapInfo;
 
     /// <summary>
     /// Single-player campaign: one human against an NPC that sends waves. The human counts as the

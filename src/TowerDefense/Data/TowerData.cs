@@ -1,5 +1,5 @@
 using TowerDefence.Network;
-using SkillUtils;
+using static SkillUtils;
 using Sfs2X.Entities.Data;
 using System;
 using System.Collections.Generic;

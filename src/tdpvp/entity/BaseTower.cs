@@ -10,6 +10,8 @@ using tdpvp.manager.map;
 using tdpvp.util;
 using tdpvp.manager.upgrade;
 using TowerDefense.Data;
+using TowerSpecification = tdpvp.manager.tower.TowerSpecification;
+using SoliderSpecification = tdpvp.manager.solider.SoliderSpecification;
 
 namespace tdpvp.entity
 {

@@ -10,6 +10,8 @@ using tdpvp.manager.classtype;
 using tdpvp.manager.tower;
 using tdpvp.skill;
 using TowerDefense.Data;
+using TowerSpecification = tdpvp.manager.tower.TowerSpecification;
+using SoliderSpecification = tdpvp.manager.solider.SoliderSpecification;
 using Sfs2X.Entities.Data;
 using tdpvp.entity.solider;
 

@@ -1,6 +1,6 @@
 namespace tdpvp.util
 {
-    public static class CommandKey
+    public class CommandKey
     {
         #region "KEY COMMON"
         /// <summary>

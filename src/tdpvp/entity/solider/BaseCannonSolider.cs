@@ -4,9 +4,9 @@ using tdpvp.util.events;
 namespace tdpvp.entity.solider
 {
     /// <summary>
-    /// Behaviour comes from BaseSoldier.
+    /// Behaviour comes from BaseSolider.
     /// </summary>
-    public class BaseCannonSolider : BaseSoldier
+    public class BaseCannonSolider : BaseSolider
     {
     }
 }

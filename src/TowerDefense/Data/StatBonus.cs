@@ -1,0 +1,13 @@
+namespace TowerDefense.Data
+{
+    public class StatBonus
+    {
+    }
+
+    public enum TrainingState
+    {
+        IDLE,
+        TRAINING,
+        COMPLETETRAINING
+    }
+}
