@@ -138,8 +138,8 @@ public class InGameItem : MonoBehaviour {
             int sign = isRunLeft ? 1 : -1;
             foreach (BaseTower tower in opponentTower)
             {
-                // Gate towers never set the drop limit.
-                if (tower.TowerData.Type == (int) TowerType.GATE_TOWER)
+                // The gold mine never sets the drop limit.
+                if (tower.TowerData.Type == (int) BaseTower.TowerType.GOLD_MINE)
                     continue;
                 if (ret == null)
                 {

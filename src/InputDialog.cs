@@ -35,7 +35,7 @@ public class InputDialog : BaseDialog
         });
 	}
 	
-    public void SetData(string title, string currentValue, Action<string> okAction, Action cancelAction)
+    public void SetData(string title, string currentValue, Action<string> okAction, Action cancelAction = null)
     {
         TitleLbl.text = title;
         this.okAction = okAction;

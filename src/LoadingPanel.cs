@@ -1,5 +1,6 @@
 using UnityEngine;
 
+[RequireComponent(typeof(UIPlayTween))]
 public class LoadingPanel : MonoBehaviour {
 	public System.Action OnFinishAction;
 

@@ -7,4 +7,12 @@ public class WSRootData
 {
     public int code;
     public string msg;
+
+    /// <summary>
+    /// Values of code.
+    /// </summary>
+    public enum MsgCodeStatus
+    {
+        SUCCESS = 1
+    }
 }

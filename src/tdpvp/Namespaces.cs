@@ -1,6 +1,5 @@
 // Namespaces that battle files import for classes the client build does not hold.
 namespace tdpvp.ability { }
-namespace tdpvp.config { }
 namespace tdpvp.entity.http { }
 namespace tdpvp.exception { }
 namespace tdpvp.extensions { }

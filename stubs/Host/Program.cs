@@ -1,4 +1,5 @@
-// The host: does the engine's part of a start. It loads the first scene, runs frames and reads typed commands.
+// The host: does the engine's part of a start. It starts the server stand-ins on loopback, loads the first
+// scene, runs frames and reads typed commands.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -10,6 +11,12 @@ public static class Program
 
     public static void Main()
     {
+        var accounts = new Servers.Accounts();
+        var gameServer = new Servers.GameServer(accounts, 0);
+        gameServer.Start();
+        var webApi = new Servers.WebApiServer(accounts, Servers.WebApiServer.ViewPort) { GameServerAddress = gameServer.Address };
+        webApi.Start();
+        Console.WriteLine("web API at " + webApi.Domain + ", game server at " + gameServer.Address);
         FrameLoop.SceneLoaded += s => Console.WriteLine("== scene " + s);
         SceneManager.LoadScene("Loading");
         string line;

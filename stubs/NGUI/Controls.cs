@@ -316,4 +316,23 @@ public class UICamera : MonoBehaviour
     /// <summary>The touch of the event being handled; whoever sends drag messages fills it in.</summary>
     public static MouseOrTouch currentTouch = new MouseOrTouch();
     public static int currentTouchID = -1;
+
+    /// <summary>
+    /// The camera of the first UICamera. A scene here has none, so one is made on first use: an
+    /// orthographic camera of size 1 at the origin, as a UI root has.
+    /// </summary>
+    public static Camera mainCamera
+    {
+        get
+        {
+            UICamera ui = FindObjectOfType<UICamera>();
+            if (ui == null)
+            {
+                ui = new GameObject("UI Root Camera").AddComponent<UICamera>();
+                ui.gameObject.AddComponent<Camera>().orthographicSize = 1f;
+            }
+            Camera cam = ui.GetComponent<Camera>();
+            return cam != null ? cam : ui.gameObject.AddComponent<Camera>();
+        }
+    }
 }

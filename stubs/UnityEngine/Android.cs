@@ -1,7 +1,7 @@
 // Stand-in for the engine (UnityEngine): the bridge to Java classes. There is no Android runtime here;
 // the Java classes the game calls answer through plain stand-ins registered by name (the activity, the
-// Google sign-in token service and the billing plugin, see the store stand-in); any other class
-// answers with default values, as a missing method would return nothing.
+// Google sign-in token service, the billing plugin in stubs/Billing and the push plugin in stubs/Push);
+// any other class answers with default values, as a missing method would return nothing.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -36,6 +36,8 @@ namespace UnityEngine
             // The sign-in service's token: made from the account and the audience it is asked for.
             { "com.google.android.gms.auth.GoogleAuthUtil", (member, args) =>
                 member == "getToken" ? "google-" + Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(args[1] + "|" + args[2])) : null },
+            { "com.library.billingandroid.BillingAndroidV3", Billing.Store.Call },
+            { "com.library.pushnotification.PushNotification", Push.PushService.Call },
         };
     }
 

@@ -279,13 +279,20 @@ namespace UnityEngine
         public float length { get { return 1f; } }
     }
 
+    public class AnimatorControllerParameter
+    {
+        public string name;
+    }
+
     /// <summary>No animation clips here: a played state counts as running for one second, then ended.</summary>
     public class Animator : Behaviour
     {
         string state = "";
         float startedAt;
-        readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+        readonly Dictionary<string, object> parameterValues = new Dictionary<string, object>();
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+        /// <summary>The parameters the controller declares; a placeholder controller declares none.</summary>
+        public AnimatorControllerParameter[] parameters { get { return new AnimatorControllerParameter[0]; } }
         public float speed { get; set; } = 1f;
         public void Play(string stateName) { Play(stateName, -1, 0); }
         public void Play(string stateName, int layer) { Play(stateName, layer, 0); }
@@ -294,12 +301,12 @@ namespace UnityEngine
             state = stateName;
             startedAt = Time.time - normalizedTime;
         }
-        public void SetTrigger(string name) { parameters[name] = true; }
-        public void ResetTrigger(string name) { parameters.Remove(name); }
-        public void SetBool(string name, bool v) { parameters[name] = v; }
-        public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && (bool)v; }
-        public void SetInteger(string name, int v) { parameters[name] = v; }
-        public void SetFloat(string name, float v) { parameters[name] = v; }
+        public void SetTrigger(string name) { parameterValues[name] = true; }
+        public void ResetTrigger(string name) { parameterValues.Remove(name); }
+        public void SetBool(string name, bool v) { parameterValues[name] = v; }
+        public bool GetBool(string name) { object v; return parameterValues.TryGetValue(name, out v) && (bool)v; }
+        public void SetInteger(string name, int v) { parameterValues[name] = v; }
+        public void SetFloat(string name, float v) { parameterValues[name] = v; }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
         {
             return new AnimatorStateInfo { state = state, time = (Time.time - startedAt) * speed };

@@ -104,7 +104,6 @@ namespace UnityEngine
         public static void OpenURL(string url) { LastOpenedURL = url; Debug.Log("OpenURL " + url); }
         public static void Quit() { Debug.Log("Application.Quit"); QuitRequested = true; }
         public static bool QuitRequested { get; private set; }
-        public static event Action<string, string, LogType> logMessageReceived;
     }
 
     public static class Screen
@@ -225,7 +224,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class TextAreaAttribute : Attribute { public TextAreaAttribute(int minLines = 3, int maxLines = 3) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class RequireComponent : Attribute { public RequireComponent(Type t) { } }
+    public sealed class RequireComponent : Attribute { public readonly Type m_Type0; public RequireComponent(Type t) { m_Type0 = t; } }
     [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
     [AttributeUsage(AttributeTargets.Class)]

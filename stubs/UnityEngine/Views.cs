@@ -113,6 +113,12 @@ namespace UnityEngine
                     JToken v = view == null ? null : view[f.Name];
                     Type element = ElementOf(f.FieldType);
                     if (v != null && v.Type == JTokenType.Null) { f.SetValue(c, null); continue; }
+                    if (element != null && v == null && f.GetValue(c) == null)
+                    {
+                        // The engine never leaves a serialized array or list null: it is empty.
+                        f.SetValue(c, f.FieldType.IsArray ? (object)Array.CreateInstance(element, 0) : Activator.CreateInstance(f.FieldType));
+                        continue;
+                    }
                     if (element != null && IsPlaceable(element))
                     {
                         if (v == null || depth > MaxDepth) continue;

@@ -143,7 +143,8 @@ namespace TowerDefence.Network
 
         /// <summary>
         /// UDP is started on the same host and port as the TCP connection. The lag monitor enabled
-        /// next is what produces the PING_PONG events shown in the ping label.
+        /// next is what produces the PING_PONG events shown in the ping label; the clock is then
+        /// synchronised with the server's.
         /// </summary>
         void OnLogin(BaseEvent evt)
         {
@@ -154,6 +155,7 @@ namespace TowerDefence.Network
             MyDebug.Log("Init UDP " + _connector.DefaultHost + " port " + _connector.DefaultTcpPort);
             _connector.SfsServices.InitUDP(_connector.DefaultHost, _connector.DefaultTcpPort);
             NetworkConnector.Instance.SfsServices.EnableLagMonitor(true);
+            TimeSync.Instance.GetTimeServer();
         }
 
         void OnLoginError(BaseEvent evt)

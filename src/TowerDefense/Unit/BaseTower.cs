@@ -165,8 +165,8 @@ namespace TowerDefense.Unit
 
             if (TowerSoldier != null)
             {
-                TowerSoldier.runtimeAnimatorController = ResourceManager.GetCommonAsset<RuntimeAnimatorController>(Utils.CreatePath(ResourceManager.PathSpineSoldier, "Level" + intialLevel, towerClassName + towerTypeName + supLevelStr, Const.SPINE_CONTROLLER_LOWER_CASE + ".overrideController"));
-                TowerSoldier.GetComponent<Spine.Unity.SkeletonAnimator>().skeletonDataAsset = ResourceManager.GetCommonAsset<Spine.Unity.SkeletonDataAsset>(Utils.CreatePath(ResourceManager.PathSpineSoldier, "Level" + intialLevel, towerClassName + towerTypeName + supLevelStr, Const.SPINE_SKELETON_DATA + ".asset"));
+                TowerSoldier.runtimeAnimatorController = ResourceManager.GetCommonAsset<RuntimeAnimatorController>(global::Utils.CreatePath(ResourceManager.PathSpineSoldier, "Level" + intialLevel, towerClassName + towerTypeName + supLevelStr, Const.SPINE_CONTROLLER_LOWER_CASE + ".overrideController"));
+                TowerSoldier.GetComponent<Spine.Unity.SkeletonAnimator>().skeletonDataAsset = ResourceManager.GetCommonAsset<Spine.Unity.SkeletonDataAsset>(global::Utils.CreatePath(ResourceManager.PathSpineSoldier, "Level" + intialLevel, towerClassName + towerTypeName + supLevelStr, Const.SPINE_SKELETON_DATA + ".asset"));
                 TowerSoldier.GetComponent<Spine.Unity.SkeletonAnimator>().Initialize(true);
                 TowerSoldier.transform.localPosition = GetTowerSoldierPos();
             }

@@ -1,8 +1,11 @@
+using tdpvp.skill;
+using tdpvp.util;
+
 namespace tdpvp.entity
 {
     /// <summary>
     /// The rest of BaseEntity: the stats and targeting of IEntity, which each kind of entity answers
-    /// for itself.
+    /// for itself, and the short forms of addAffect and attackTarget.
     /// </summary>
     public abstract partial class BaseEntity
     {
@@ -19,5 +22,21 @@ namespace tdpvp.entity
         public abstract float getRange();
         public abstract float getBoundingRange();
         public abstract bool isIdle();
+
+        /// <summary>
+        /// An affect without a value, such as a mark or a state; -1 keeps it until removed.
+        /// </summary>
+        public Affecting addAffect(int type, float duration)
+        {
+            return addAffect(type, duration, 0);
+        }
+
+        /// <summary>
+        /// A basic shot, not tied to any skill.
+        /// </summary>
+        public void attackTarget(BaseEntity target, Vector2 position)
+        {
+            attackTarget(target, position, null);
+        }
     }
 }

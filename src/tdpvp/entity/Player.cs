@@ -210,7 +210,7 @@ namespace tdpvp.entity
         /// </summary>
         private BaseTower createTower(int towerType, Vector2 position)
         {
-            TowerSpecification towerSpec = TowerSpecificationManager.instance.getSpec(towerType, 1, this.getUserLevel());
+            TowerSpecification towerSpec = TowerSpecificationManager.instance.getSpec(towerType, 1, 0, this.getUserLevel());
             if (towerSpec == null)
             {
                 return null;
