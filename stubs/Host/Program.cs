@@ -50,12 +50,20 @@ public static class Program
                     foreach (GameObject root in FrameLoop.AllObjects().Where(g => g.transform.parent == null).ToArray()) Print(root, 1);
                     break;
                 case "quit":
+                    Quit();
                     return;
                 default:
                     Console.WriteLine("commands: frames N, click NAME, type NAME TEXT, scene, quit");
                     break;
             }
         }
+        Quit();
+    }
+
+    /// <summary>The engine ends every object when the game quits, so their OnDestroy runs.</summary>
+    static void Quit()
+    {
+        FrameLoop.Reset();
     }
 
     static GameObject Find(string name)

@@ -50,7 +50,7 @@ namespace Servers
             routes[url("CTRL_User", "CMD_LinkSocial")] = LinkSocial;
             routes[url("CTRL_User", "CMD_Push")] = b => Ok(null);
             routes[url("CTRL_Events", "CMD_GetSeason")] = b => Ok(ServerData.Load("season.json"));
-            routes[url("CTRL_Game_Server", "CMD_GET_SERVER")] = b => Ok(new JObject { ["server_ip"] = GameServerAddress });
+            routes[url("CTRL_Game_Server", "CMD_GET_SERVER")] = b => GameServerAddress == null ? Fail("No game server") : Ok(new JObject { ["server_ip"] = GameServerAddress });
             routes[url("CTRL_Game_Server", "CMD_TOP_ELO")] = b => TopPlayers(b, 0);
             routes[url("CTRL_Game_Server", "CMD_TOP_ELO_TIER")] = b => TopPlayers(b, (int)b["tier"]);
             routes[url("CTRL_Room", "CMD_GetList")] = b => Ok(ServerData.Load("rooms.json"));

@@ -2,8 +2,9 @@
 // No scene or prefab files are here, so (1) a scene is one root object with its script (SceneManager),
 // (2) a GameObject asset is a placeholder prefab carrying the script that Assets/Views/prefabs.json names
 // for it, else the script of its file name, and (3) a created component's null serialized references to
-// game objects and components get blank placeholder children, with plain values and array counts from
-// Assets/Views/<Class>.json.
+// game objects and components get blank placeholder children (a GameObject one carries the script that
+// prefabs.json names for the field, as a prefab reference would), with plain values and array counts
+// from Assets/Views/<Class>.json.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -55,6 +56,21 @@ namespace UnityEngine
         {
             GameObject prefab;
             if (prefabs.TryGetValue(assetName, out prefab)) return prefab;
+            bool before = FrameLoop.CreatingAsset;
+            FrameLoop.CreatingAsset = true;
+            try
+            {
+                prefabs[assetName] = prefab = new GameObject(assetName);
+                Type script = PrefabScript(assetName) ?? FindScript(assetName);
+                if (script != null) prefab.AddComponent(script);
+            }
+            finally { FrameLoop.CreatingAsset = before; }
+            return prefab;
+        }
+
+        /// <summary>The script that prefabs.json names for a prefab (an asset, or a prefab field's placeholder).</summary>
+        static Type PrefabScript(string name)
+        {
             if (prefabScripts == null)
             {
                 string file = Path.Combine(ViewsFolder, "prefabs.json");
@@ -62,17 +78,8 @@ namespace UnityEngine
                 if (File.Exists(file))
                     foreach (var p in JObject.Parse(File.ReadAllText(file)).Properties()) prefabScripts[p.Name] = (string)p.Value;
             }
-            bool before = FrameLoop.CreatingAsset;
-            FrameLoop.CreatingAsset = true;
-            try
-            {
-                prefabs[assetName] = prefab = new GameObject(assetName);
-                string scriptName;
-                Type script = prefabScripts.TryGetValue(assetName, out scriptName) ? FindScript(scriptName) : FindScript(assetName);
-                if (script != null) prefab.AddComponent(script);
-            }
-            finally { FrameLoop.CreatingAsset = before; }
-            return prefab;
+            string scriptName;
+            return prefabScripts.TryGetValue(name, out scriptName) ? FindScript(scriptName) : null;
         }
 
         static bool IsSerialized(FieldInfo f)
@@ -141,7 +148,13 @@ namespace UnityEngine
         {
             var go = new GameObject(name, owner.gameObject.isAsset);
             Attach(go.transform, owner.transform);
-            if (type == typeof(GameObject)) return go;
+            if (type == typeof(GameObject))
+            {
+                // A prefab the scene refers to carries its script, as the asset of that name would.
+                Type script = PrefabScript(name);
+                if (script != null) go.AddComponent(script);
+                return go;
+            }
             if (type == typeof(Transform)) return go.transform;
             return go.AddComponent(type);
         }
