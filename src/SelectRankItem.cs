@@ -1,6 +1,8 @@
 using UnityEngine;
 using TowerDefense.Data;
 
+// A room of the list is a button (MainScene adds its click handler).
+[RequireComponent(typeof(UIButton))]
 public class SelectRankItem : MonoBehaviour
 {
 	public UISprite rankIcon;

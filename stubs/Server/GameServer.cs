@@ -58,13 +58,19 @@ namespace Servers
             this.accounts = accounts;
             listener = new TcpListener(IPAddress.Loopback, port);
             commands[SFCommand.GET_TIME_SERVER] = (s, d) => s.Reply(SFCommand.GET_TIME_SERVER, Sfs(new JObject { [ParamId.gameTime] = (DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalMilliseconds }));
-            commands[SFCommand.UPDATE_CLIENT_OFFSET] = (s, d) => { };
+            commands[SFCommand.UPDATE_CLIENT_OFFSET] = (s, d) => s.Account.ClientOffset = d.GetFloat(ParamId.clientOffset);
             commands[SFCommand.UPDATE_GEM] = (s, d) => s.Reply(SFCommand.UPDATE_GEM, Sfs(new JObject { [ParamId.userGems] = s.Account.Info[ParamId.userGems] }));
-            AddCommands();
+            AddCampaignCommands();
+            AddPvpCommands();
+            AddSocialCommands();
+            AddShopCommands();
         }
 
-        /// <summary>Commands that other parts of this stand-in add.</summary>
-        partial void AddCommands();
+        // The commands of each part of the game, in the other files of this stand-in.
+        partial void AddCampaignCommands();
+        partial void AddPvpCommands();
+        partial void AddSocialCommands();
+        partial void AddShopCommands();
 
         public void Start()
         {

@@ -27,6 +27,9 @@ namespace Servers
         public int SocialType;
         public string SocialId;
         public string Token;
+        /// <summary>The device token the push service gave, and the client clock's offset from the server's.</summary>
+        public string PushToken;
+        public float? ClientOffset;
         /// <summary>The player's game data under the keys the game reads (see Data/user.json).</summary>
         public JObject Info;
     }

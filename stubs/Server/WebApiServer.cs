@@ -48,7 +48,7 @@ namespace Servers
             routes["config/server"] = Config;
             routes[url("CTRL_User", "CMD_UserLogin")] = Login;
             routes[url("CTRL_User", "CMD_LinkSocial")] = LinkSocial;
-            routes[url("CTRL_User", "CMD_Push")] = b => Ok(null);
+            routes[url("CTRL_User", "CMD_Push")] = b => { Session(b).PushToken = (string)b["deviceToken"]; return Ok(null); };
             routes[url("CTRL_Events", "CMD_GetSeason")] = b => Ok(ServerData.Load("season.json"));
             routes[url("CTRL_Game_Server", "CMD_GET_SERVER")] = b => GameServerAddress == null ? Fail("No game server") : Ok(new JObject { ["server_ip"] = GameServerAddress });
             routes[url("CTRL_Game_Server", "CMD_TOP_ELO")] = b => TopPlayers(b, 0);

@@ -101,8 +101,12 @@ public class StartAndLoginTests
             Assert.Equal(world.GameServer.Port, NetworkConnector.Instance.DefaultTcpPort);
             LoginScene.Instance.UserNameLbl.text = "tester";
             LoginScene.Instance.PasswordLbl.text = "wrong";
+            LoginScene.Instance.LoginWithAccountBtn.gameObject.SetActive(false);
             world.Click("AccPlayBtn");
-            world.Frames(120);
+            // The server's message is shown and the login buttons come back.
+            Assert.True(world.RunUntil(() => world.Toasts.Count > 0));
+            Assert.Equal("Wrong user name or password", world.Toasts[0]);
+            Assert.True(LoginScene.Instance.LoginWithAccountBtn.gameObject.activeSelf);
             Assert.Equal("Login", world.Scene);
             Assert.Null(ShareData.MyUserInfo);
             LoginScene.Instance.PasswordLbl.text = "secret";

@@ -158,9 +158,18 @@ namespace TowerDefence.Network
             TimeSync.Instance.GetTimeServer();
         }
 
+        /// <summary>
+        /// As a failed connection does: the server's message is shown and the login buttons return.
+        /// </summary>
         void OnLoginError(BaseEvent evt)
         {
             Console.WriteLine("Login failure: " + (string)evt.Params["errorMessage"]);
+            Toast.Instance.ShowToast((string)evt.Params["errorMessage"]);
+            DontDestroy.Instance.WatingPanel.gameObject.SetActive(false);
+            if (LoginScene.Instance != null)
+            {
+                LoginScene.Instance.ShowLoginButtons();
+            }
         }
 
         /// <summary>
