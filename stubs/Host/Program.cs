@@ -75,7 +75,11 @@ public static class Program
     {
         if (!go.activeInHierarchy) return;
         string scripts = string.Join(", ", go.GetComponents<MonoBehaviour>().Select(m => m.GetType().Name));
-        Console.WriteLine(new string(' ', indent * 2) + go.name + (scripts == "" ? "" : " [" + scripts + "]"));
+        // What a player would read on it: a label's text, a toggle's state.
+        UILabel label = go.GetComponent<UILabel>();
+        UIToggle toggle = go.GetComponent<UIToggle>();
+        string shown = (label != null && !string.IsNullOrEmpty(label.text) ? " \"" + label.text + "\"" : "") + (toggle != null ? (toggle.value ? " on" : " off") : "");
+        Console.WriteLine(new string(' ', indent * 2) + go.name + (scripts == "" ? "" : " [" + scripts + "]") + shown);
         for (int i = 0; i < go.transform.childCount; i++) Print(go.transform.GetChild(i).gameObject, indent + 1);
     }
 }

@@ -43,6 +43,8 @@ namespace Servers
         }
 
         readonly TcpListener listener;
+        /// <summary>The second port of this server, where players play their matches (see GameServer.Pvp.cs).</summary>
+        readonly TcpListener matchListener = new TcpListener(IPAddress.Loopback, 0);
         readonly Accounts accounts;
         readonly ConcurrentQueue<Action> requests = new ConcurrentQueue<Action>();
         readonly Dictionary<string, Action<Session, ISFSObject>> commands = new Dictionary<string, Action<Session, ISFSObject>>();
@@ -51,6 +53,7 @@ namespace Servers
 
         public int Port { get { return ((IPEndPoint)listener.LocalEndpoint).Port; } }
         public string Address { get { return "127.0.0.1:" + Port; } }
+        public string MatchAddress { get { return "127.0.0.1:" + ((IPEndPoint)matchListener.LocalEndpoint).Port; } }
 
         /// <summary>Listens on loopback at the given port (0: a free one).</summary>
         public GameServer(Accounts accounts, int port)
@@ -71,11 +74,17 @@ namespace Servers
         partial void AddPvpCommands();
         partial void AddSocialCommands();
         partial void AddShopCommands();
+        // A player who logged in, and a room that one asks to join (GameServer.Pvp.cs).
+        partial void LoggedIn(Session s);
+        partial void JoinRoom(Session s, string room);
 
         public void Start()
         {
-            listener.Start();
-            new Thread(Accept) { IsBackground = true, Name = "game server" }.Start();
+            foreach (TcpListener l in new[] { listener, matchListener })
+            {
+                l.Start();
+                new Thread(() => Accept(l)) { IsBackground = true, Name = "game server" }.Start();
+            }
             UnityEngine.FrameLoop.AddTicker(Answer);
         }
 
@@ -83,15 +92,16 @@ namespace Servers
         {
             stopped = true;
             listener.Stop();
+            matchListener.Stop();
             lock (sessions) foreach (Session s in sessions) s.tcp.Close();
         }
 
-        void Accept()
+        void Accept(TcpListener port)
         {
             while (!stopped)
             {
                 TcpClient tcp;
-                try { tcp = listener.AcceptTcpClient(); }
+                try { tcp = port.AcceptTcpClient(); }
                 catch (Exception) { return; }
                 var s = new Session { tcp = tcp, writer = new StreamWriter(tcp.GetStream(), new UTF8Encoding(false)) };
                 lock (sessions) sessions.Add(s);
@@ -129,6 +139,9 @@ namespace Servers
                 case "login":
                     Login(s, (string)msg["user"], (string)msg["pass"], msg["params"] as JObject);
                     break;
+                case "join":
+                    JoinRoom(s, (string)msg["room"]);
+                    break;
                 case "ping":
                     s.Send("pingPong", new JObject());
                     break;
@@ -153,6 +166,7 @@ namespace Servers
             s.Account = a;
             s.Send("login", new JObject { ["user"] = new JObject { ["id"] = a.Id, ["name"] = a.Name, ["playerId"] = s.PlayerId }, ["data"] = new JObject() });
             s.Reply(SFCommand.GET_USER_INFO, UserInfo(a));
+            LoggedIn(s);
         }
 
         /// <summary>The player's info and every game table, as LoginScene.OnGetUserInfo reads them.</summary>

@@ -43,8 +43,9 @@ namespace Servers
 
         public Accounts()
         {
+            // An account's "info" holds what it has beyond a new player's data.
             foreach (JObject a in ServerData.Load("accounts.json"))
-                Add((string)a["name"], (string)a["password"], null, 0, null);
+                Add((string)a["name"], (string)a["password"], null, 0, null).Info.Merge(a["info"], new JsonMergeSettings { MergeArrayHandling = MergeArrayHandling.Replace });
         }
 
         Account Add(string name, string password, string deviceId, int socialType, string socialId)

@@ -179,7 +179,7 @@ namespace Servers
             Func<Account, JObject> row = a => new JObject
             {
                 ["userId"] = a.Id, ["username"] = a.Name, ["elo"] = a.Info["elo"], ["pvpWin"] = a.Info["pvpWin"],
-                ["pvpWinCombo"] = a.Info["pvpWinCombo"] ?? 0, ["rankBattles"] = "", ["requireRankBattles"] = 0,
+                ["pvpWinCombo"] = a.Info["pvpWinCombo"] ?? 0, ["rankBattles"] = a.Info["rankBattles"] ?? "", ["requireRankBattles"] = a.Info["requireRankBattles"] ?? 0,
                 ["ranking"] = ranked.IndexOf(a) + 1
             };
             return Ok(new JObject { ["myRank"] = row(me), ["topRank"] = new JArray(ranked.Take(50).Select(row)) });

@@ -3,8 +3,8 @@
 // (2) a GameObject asset is a placeholder prefab carrying the script that Assets/Views/prefabs.json names
 // for it, else the script of its file name, and (3) a created component's null serialized references to
 // game objects and components get blank placeholder children (a GameObject one carries the script that
-// prefabs.json names for the field, as a prefab reference would), with plain values and array counts
-// from Assets/Views/<Class>.json.
+// prefabs.json names for the field, as a prefab reference would), with plain values, array counts and
+// the placeholders' children from Assets/Views/<Class>.json (else the view of its nearest base class).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -18,7 +18,7 @@ namespace UnityEngine
     public static class Views
     {
         /// <summary>How deep placeholders nest below the object that first asked for them.</summary>
-        public const int MaxDepth = 3;
+        public const int MaxDepth = 4;
 
         [ThreadStatic] static int depth;
         static readonly Dictionary<string, JObject> views = new Dictionary<string, JObject>();
@@ -79,7 +79,13 @@ namespace UnityEngine
                     foreach (var p in JObject.Parse(File.ReadAllText(file)).Properties()) prefabScripts[p.Name] = (string)p.Value;
             }
             string scriptName;
-            return prefabScripts.TryGetValue(name, out scriptName) ? FindScript(scriptName) : null;
+            return prefabScripts.TryGetValue(name, out scriptName) ? FindComponent(scriptName) : null;
+        }
+
+        /// <summary>A script, else an engine component (an Animator, a renderer, a collider), by its class name.</summary>
+        static Type FindComponent(string name)
+        {
+            return FindScript(name) ?? typeof(Component).Assembly.GetTypes().FirstOrDefault(t => t.Name == name && typeof(Component).IsAssignableFrom(t) && !t.IsAbstract);
         }
 
         static bool IsSerialized(FieldInfo f)
@@ -111,10 +117,15 @@ namespace UnityEngine
         internal static void Fill(Component c)
         {
             if (c is Transform) return;
-            JObject view = View(c.GetType().Name);
+            // The view of the class, else of its nearest base class that has one (the units' common parts).
+            JObject view = null;
+            for (Type t = c.GetType(); view == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType) view = View(t.Name);
             depth++;
             try
             {
+                // The key "" gives what the object carrying the script holds besides it (see Children).
+                if (view != null && view[""] != null && depth <= MaxDepth) Children(c, view[""]);
+                Transform[] given = view != null && view[""] != null ? c.GetComponentsInChildren<Transform>(true) : new Transform[0];
                 foreach (FieldInfo f in SerializedFields(c.GetType()))
                 {
                     JToken v = view == null ? null : view[f.Name];
@@ -126,26 +137,91 @@ namespace UnityEngine
                         f.SetValue(c, f.FieldType.IsArray ? (object)Array.CreateInstance(element, 0) : Activator.CreateInstance(f.FieldType));
                         continue;
                     }
-                    if (element != null && IsPlaceable(element))
+                    // Elements of an abstract script are placeholders carrying the scripts the view names for them.
+                    Type made = element == null || IsPlaceable(element) ? element : v is JObject && typeof(Component).IsAssignableFrom(element) ? typeof(GameObject) : null;
+                    if (made != null)
                     {
                         if (v == null || depth > MaxDepth) continue;
                         string[] names = v.Type == JTokenType.Array ? v.Select(n => (string)n).ToArray()
+                            : v.Type == JTokenType.Object ? ((JObject)v).Properties().Select(p => p.Name).ToArray()
                             : Enumerable.Range(0, (int)v).Select(i => f.Name + i).ToArray();
                         var items = Array.CreateInstance(element, names.Length);
-                        for (int i = 0; i < names.Length; i++) items.SetValue(Placeholder(c, names[i], element), i);
+                        for (int i = 0; i < names.Length; i++)
+                        {
+                            object item = Children(Placeholder(c, names[i], made), v.Type == JTokenType.Object ? v[names[i]] : null);
+                            items.SetValue(made == element ? item : ((GameObject)item).GetComponent(element), i);
+                        }
                         f.SetValue(c, f.FieldType.IsArray ? (object)items : Activator.CreateInstance(f.FieldType, items));
                         continue;
                     }
+                    if (v != null && v.Type == JTokenType.Object && IsPlaceable(f.FieldType) && depth <= MaxDepth) { f.SetValue(c, Children(Placeholder(c, f.Name, f.FieldType), v)); continue; }
                     if (v != null) { f.SetValue(c, v.ToObject(f.FieldType)); continue; }
                     if (IsPlaceable(f.FieldType) && f.GetValue(c) as Object == null && depth <= MaxDepth)
-                        f.SetValue(c, Placeholder(c, f.Name, f.FieldType));
+                        f.SetValue(c, Given(given, c, f.Name, f.FieldType) ?? Placeholder(c, f.Name, f.FieldType));
                 }
             }
             finally { depth--; }
         }
 
+        /// <summary>
+        /// The object of a field's name that the view's "" key placed below the script's object (where the
+        /// scene nests it deeper, e.g. a label inside a button), given the field's type; else null.
+        /// </summary>
+        static object Given(Transform[] given, Component c, string name, Type type)
+        {
+            Transform t = given.FirstOrDefault(x => x != c.transform && x.name == name);
+            if (t == null) return null;
+            if (type == typeof(GameObject)) return t.gameObject;
+            return t.GetComponent(type) ?? t.gameObject.AddComponent(type);
+        }
+
+        /// <summary>
+        /// What a view file gives a placeholder beyond its type: the scripts it carries ("A,B"), or an
+        /// object of its children by name, each given the same way (the key "" names its own scripts, a key
+        /// "Script.field" a value of one of them).
+        /// </summary>
+        static object Children(object placeholder, JToken spec)
+        {
+            GameObject go = placeholder as GameObject ?? ((Component)placeholder).gameObject;
+            if (spec != null && spec.Type == JTokenType.String)
+                foreach (string name in ((string)spec).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+                {
+                    Type type = FindComponent(name.Trim());
+                    if (go.GetComponent(type) == null) go.AddComponent(type);
+                }
+            if (spec is JObject)
+                foreach (JProperty p in ((JObject)spec).Properties())
+                {
+                    if (p.Name == "") { Children(go, p.Value); continue; }
+                    if (p.Name.Contains(".")) { SetValue(go, p.Name, p.Value); continue; }
+                    // A prefab asset shared by several fields gets its children once. The scene's main camera is
+                    // tagged so, as the engine tags it.
+                    Transform made = go.transform.Find(p.Name);
+                    GameObject child = made != null ? made.gameObject : new GameObject(p.Name, go.isAsset) { tag = p.Name == "Main Camera" ? "MainCamera" : "Untagged" };
+                    if (made == null) Attach(child.transform, go.transform);
+                    Children(child, p.Value);
+                }
+            return placeholder;
+        }
+
+        /// <summary>
+        /// "Script.field": a value of one script of the placeholder, as its scene sets it (e.g. "UIToggle.group");
+        /// "GameObject.active": false, an object the scene keeps hidden until the game shows it.
+        /// </summary>
+        static void SetValue(GameObject go, string name, JToken value)
+        {
+            if (name == "GameObject.active") { go.SetActive((bool)value); return; }
+            int dot = name.LastIndexOf('.');
+            Component c = go.GetComponent(FindComponent(name.Substring(0, dot)));
+            FieldInfo f = c.GetType().GetField(name.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            f.SetValue(c, value.ToObject(f.FieldType));
+        }
+
         static object Placeholder(Component owner, string name, Type type)
         {
+            // A prefab the game refers to (its fields are named "...Prefab") is the asset of that name: outside
+            // the scene, running nothing until copied.
+            if (type == typeof(GameObject) && name.EndsWith("Prefab", StringComparison.OrdinalIgnoreCase)) return Prefab(name);
             var go = new GameObject(name, owner.gameObject.isAsset);
             Attach(go.transform, owner.transform);
             if (type == typeof(GameObject))

@@ -107,11 +107,22 @@ namespace tdpvp.util
         }
 
         /// <summary>
-        /// Does not go over the network. The command is wrapped as an extension-response event and
-        /// handed straight to MyNetworkHandler, the same entry point server replies use.
+        /// Where send hands the battle's messages instead, when a game server runs the battle (PvP).
+        /// </summary>
+        public static System.Action<SendData> Deliver;
+
+        /// <summary>
+        /// Does not go over the network unless Deliver is set. The command is wrapped as an
+        /// extension-response event and handed straight to MyNetworkHandler, the same entry point
+        /// server replies use.
         /// </summary>
         public static void send(SendData data)
         {
+            if (Deliver != null)
+            {
+                Deliver(data);
+                return;
+            }
             BaseEvent evt = new BaseEvent(string.Empty);
             Hashtable evtParams = new Hashtable();
             evtParams["cmd"] = data.cmdName();

@@ -1,0 +1,391 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Sfs2X;
+using Sfs2X.Core;
+using Sfs2X.Entities.Data;
+using Sfs2X.Requests;
+using TowerDefence.Network;
+using TowerDefense.Data;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+/// <summary>Jobs 6, 7, 8 and 14: PvP, friends and challenges, ranking, class select and room lobby.</summary>
+public class PvpAndSocialTests
+{
+    /// <summary>Another player on another device: a bare client of the game server that readies when a match waits.</summary>
+    sealed class OtherPlayer : IDisposable
+    {
+        public readonly List<string> Heard = new List<string>();
+        readonly string name;
+        SmartFox client;
+        bool done;
+
+        public OtherPlayer(Servers.GameServer server, string name)
+        {
+            this.name = name;
+            Connect(server.Address);
+            FrameLoop.AddTicker(() => { if (!done) client.ProcessEvents(); });
+        }
+
+        void Connect(string address)
+        {
+            if (client != null) client.Disconnect();
+            SmartFox c = client = new SmartFox();
+            c.AddEventListener(SFSEvent.CONNECTION, e => c.Send(new LoginRequest(name, "secret")));
+            c.AddEventListener(SFSEvent.EXTENSION_RESPONSE, e =>
+            {
+                string cmd = (string)e.Params["cmd"];
+                Heard.Add(cmd);
+                if (cmd == SFCommand.FOUND_COMPETITOR) Connect(((ISFSObject)e.Params["params"]).GetUtfString(ParamId.gameServerAddress));
+                if (cmd == SFCommand.GAME_WAITING) Send(SFCommand.PLAYER_READY, new SFSObject());
+            });
+            string[] hostPort = address.Split(':');
+            c.Connect(hostPort[0], int.Parse(hostPort[1]));
+        }
+
+        public bool LoggedIn { get { return client.MySelf != null; } }
+
+        public void Send(string cmd, ISFSObject data)
+        {
+            client.Send(new ExtensionRequest(cmd, data, client.LastJoinedRoom));
+        }
+
+        public void Dispose()
+        {
+            done = true;
+            client.Disconnect();
+        }
+    }
+
+    static void LogIn(GameWorld world, string name)
+    {
+        Assert.True(world.Reach("Login"));
+        Assert.True(world.RunUntil(() => LoginScene.Instance.AccPlayBtn.onClick.Count > 0));
+        LoginScene.Instance.DefaultHostLbl.text = world.GameServer.Address;
+        LoginScene.Instance.OnUserChangeIP();
+        LoginScene.Instance.UserNameLbl.text = name;
+        LoginScene.Instance.PasswordLbl.text = "secret";
+        world.Click("AccPlayBtn");
+        Assert.True(world.Reach("Main"));
+    }
+
+    static T Top<T>() where T : BaseDialog
+    {
+        return DialogManager.Instance.GetTopDialog() as T;
+    }
+
+    static OtherPlayer Online(GameWorld world, string name)
+    {
+        var other = new OtherPlayer(world.GameServer, name);
+        Assert.True(world.RunUntil(() => other.LoggedIn));
+        return other;
+    }
+
+    static ISFSObject Named(string key, string name)
+    {
+        ISFSObject data = new SFSObject();
+        data.PutUtfString(key, name);
+        return data;
+    }
+
+    [Fact]
+    public void ARoomOfTheListIsPlayedOnTheMatchServerToTheEndDialog()
+    {
+        using (var world = new GameWorld())
+        {
+            LogIn(world, "tester");
+            world.Click("PVPBtn");
+            GameObject rooms = MainScene.Instance.RoomItemHolder;
+            Assert.True(world.RunUntil(() => rooms.transform.childCount == 2));
+            rooms.transform.GetChild(0).gameObject.SendMessage("OnClick");
+            Assert.True(world.Reach("PrePvp"));
+            // The competitor is found: the client moves to the match address and waits there with him.
+            Assert.True(world.RunUntil(() => ShareData.CompetitorData != null));
+            Assert.Equal(world.GameServer.MatchAddress, NetworkConnector.Instance.DefaultHost + ":" + NetworkConnector.Instance.DefaultTcpPort);
+            Assert.Equal("rival", ShareData.CompetitorData.username);
+            Assert.Equal("20", PrePvpScene.Instance.RoomInfoTransform.Find("Diamond").GetComponent<UILabel>().text);
+            Assert.True(PrePvpScene.Instance.MyDefensePanel.gameObject.activeSelf);
+            // Ready goes when the wait ends, with the hero the defense panel chose; then the game is entered.
+            Assert.True(world.Reach("Campaign"));
+            Assert.Equal(1, world.GameServer.Matches.Single().Seats[0].HeroId);
+            Assert.Equal(90, (int)world.Accounts.ByName("tester").Info["userGems"]);
+            // The server's battle starts (the gold mines come first) and takes the tower built.
+            Assert.True(world.RunUntil(() => CampaignScene.Instance.ListTower.ContainsKey(1)));
+            CampaignScene.Instance.gameAdapter.BuildTower(ShareData.MyData.TowerDatas[0].towerType, new Vector3(4, 6.5f, 0));
+            Assert.True(world.RunUntil(() => CampaignScene.Instance.ListTower[1].Count == 2));
+            world.Click("SettingBtn");
+            Assert.True(world.RunUntil(() => Top<SettingDialog>() != null && Top<SettingDialog>().buttons[0].onClick.Count > 0));
+            world.Click("SurrenderBtn");
+            Assert.True(world.RunUntil(() => Top<EndgameDialog>() != null));
+            EndgameDialog end = Top<EndgameDialog>();
+            Assert.Equal("gameover_text", end.victoryText.spriteName);
+            Assert.Equal(new[] { "-10", "+5", "-16" }, new[] { end.gemContent.text, end.expContent.text, end.eloContetnt.text });
+            Assert.Equal(90, ShareData.MyUserInfo.gems);
+            Assert.Equal(1084, ShareData.MyUserInfo.elo);
+            Assert.Empty(world.GameServer.Matches);
+            world.Click("ContinueBtn");
+            Assert.True(world.Reach("Main"));
+        }
+    }
+
+    [Fact]
+    public void AnAttackerReadiesItsMinionsAndSummonsThemThroughTheServer()
+    {
+        using (var world = new GameWorld())
+        {
+            world.Accounts.ByName("tester").Info["totalPvPBattle"] = 5;
+            LogIn(world, "tester");
+            ShareData.CurrentRoomPvP = new WSRoomData.Data { roomType = 1, fee = 10 };
+            SceneManager.LoadScene("PrePvp");
+            Assert.True(world.RunUntil(() => ShareData.MyData != null && ShareData.MyData.IsAttackPlayer));
+            Assert.True(PrePvpScene.Instance.MyAttackPanel.gameObject.activeSelf);
+            Assert.True(world.Reach("Campaign"));
+            Servers.GameServer.Seat seat = world.GameServer.Matches.Single().Seats[0];
+            Assert.Equal(0, seat.HeroId);
+            Assert.Contains(2101, seat.Minions);
+            Assert.True(world.RunUntil(() => CampaignScene.Instance.ListTower.ContainsKey(1)));
+            Assert.True(CampaignScene.Instance.ActionBtn.gameObject.activeSelf);
+            // A summoned minion counts down its spawn time.
+            var heard = new List<string>();
+            Action<string, LogType> log = (line, type) => heard.Add(line);
+            Debug.Logged += log;
+            try
+            {
+                CampaignScene.Instance.gameAdapter.DropCreep(2101, new Vector3(10, 5, 0));
+                Assert.True(world.RunUntil(() => heard.Contains("OnSummonMonster 2101  8")));
+            }
+            finally { Debug.Logged -= log; }
+        }
+    }
+
+    [Fact]
+    public void ARoomBeyondThePlayersRankIsRefusedAndAPlayerWhoGoesBackLeavesNoMatch()
+    {
+        using (var world = new GameWorld())
+        {
+            world.LogInAsGuest();
+            for (int level = 1; level <= Const.REQUIRE_FINISHED_LEVEL; level++) ShareData.MyUserInfo.UppdateOrAddNewMap(1, level, 3);
+            world.Click("PVPBtn");
+            GameObject rooms = MainScene.Instance.RoomItemHolder;
+            Assert.True(world.RunUntil(() => rooms.transform.childCount == 2));
+            Assert.True(rooms.transform.GetChild(0).GetComponent<SelectRankItem>().lockIcon.gameObject.activeSelf);
+            rooms.transform.GetChild(0).gameObject.SendMessage("OnClick");
+            Assert.Equal("Toast.NotEnoughRankToJoin", world.Toasts.Last());
+            // The server refuses it too, to a client that asks all the same.
+            PrePvpNetworkHandler.Instance.SelectRoom(1);
+            Assert.False(world.RunUntil(() => world.GameServer.Matches.Any(), 100));
+
+            ShareData.MyUserInfo.pvpRank = 1;
+            world.Accounts.ByToken(ShareData.Token).Info["pvpRank"] = 1;
+            rooms.transform.GetChild(0).gameObject.SendMessage("OnClick");
+            Assert.True(world.Reach("PrePvp"));
+            Assert.True(world.RunUntil(() => world.GameServer.Matches.Any()));
+            world.Click("BackBtn");
+            Assert.True(world.Reach("Main"));
+            Assert.True(world.RunUntil(() => !world.GameServer.Matches.Any()));
+        }
+    }
+
+    [Fact]
+    public void TheFriendListShowsFriendsAndRequestsAndKeepsWhatThePlayerAnswers()
+    {
+        using (var world = new GameWorld())
+        {
+            LogIn(world, "tester");
+            world.Click("FriendsBtn");
+            Assert.True(world.RunUntil(() => Top<FriendListDialog>() != null && Top<FriendListDialog>().friendHolder.transform.childCount == 1));
+            FriendListDialog dialog = Top<FriendListDialog>();
+            FriendItem friend = dialog.friendHolder.GetComponentInChildren<FriendItem>();
+            Assert.Equal("rival", friend.userName.text);
+            Assert.False(friend.onlineStatus.isEnabled);
+            // nova asked to be a friend: her request is accepted from the requests tab.
+            world.Click("friendRequestToggle");
+            Assert.Equal(1, dialog.requestHolder.transform.childCount);
+            FriendItem request = dialog.requestHolder.GetComponentInChildren<FriendItem>();
+            Assert.Equal("nova", request.userName.text);
+            request.acceptBtn.SendMessage("OnClick");
+            Assert.True(world.RunUntil(() => ShareData.listFriends[FriendInfoData.STATE_IN_RELATIONSHIP].Count == 2));
+            Assert.Equal("Toast.BeingFriendWith nova", world.Toasts.Last());
+            Assert.Equal(0, dialog.requestHolder.transform.childCount);
+            // ace is asked by name; the request shows as asked.
+            dialog.inviteInput.value = "ace";
+            world.Click("inviteBtn");
+            Assert.True(world.RunUntil(() => world.Toasts.Last() == "Toast.SendInviteSuccess !!!"));
+            MyNetworkHandler.Instance.GetFriendList();
+            Assert.True(world.RunUntil(() => dialog.requestHolder.transform.childCount == 1));
+            Assert.True(dialog.requestHolder.GetComponentInChildren<FriendItem>().cancelBtn.gameObject.activeSelf);
+            // The search shows the friends whose names hold the text.
+            world.Click("allFriendToggle");
+            dialog.searchInput.value = "NOV";
+            world.Click("searchBtn");
+            Assert.Equal(new[] { "nova" }, dialog.friendHolder.GetComponentsInChildren<FriendItem>().Select(f => f.userName.text));
+        }
+    }
+
+    [Fact]
+    public void AnUnknownNameIsRefusedAndFacebookFriendsWhoPlayBecomeFriends()
+    {
+        using (var world = new GameWorld())
+        {
+            world.LogInAsGuest();
+            ShareData.ListFBFriends.Add(new FBFriend { UserName = "Ace", FBId = "100000000000077" });
+            try
+            {
+                world.Click("FriendsBtn");
+                Assert.True(world.RunUntil(() => Top<FriendListDialog>() != null && Top<FriendListDialog>().friendHolder.transform.childCount == 1));
+                Assert.Equal("ace", Top<FriendListDialog>().friendHolder.GetComponentInChildren<FriendItem>().userName.text);
+            }
+            finally { ShareData.ListFBFriends.Clear(); }
+            world.Click("inviteBtn");
+            Assert.Equal("Toast.InviteNameCantNull", world.Toasts.Last());
+            Top<FriendListDialog>().inviteInput.value = "nobody";
+            world.Click("inviteBtn");
+            Assert.True(world.RunUntil(() => world.Toasts.Last() == "Error.UserNotFound"));
+        }
+    }
+
+    [Fact]
+    public void LinkingFacebookFromTheFriendListLogsInAgainWithIt()
+    {
+        using (var world = new GameWorld())
+        {
+            world.LogInAsGuest();
+            Servers.Account account = world.Accounts.ByToken(ShareData.Token);
+            world.Click("FriendsBtn");
+            Assert.True(world.RunUntil(() => Top<FriendListDialog>() != null && Top<FriendListDialog>().inviteSocialFriend.onClick.Count > 0));
+            world.Click("inviteSocialFriend");
+            Assert.True(world.RunUntil(() => Top<SimpleDialog>() != null));
+            world.Click("OkayBtn");
+            Assert.True(world.Reach("Login"));
+            Assert.True(world.Reach("Main"));
+            Assert.Equal(2, GameProgress.Instance.LastLoginType);
+            Assert.Equal(2, account.SocialType);
+            Assert.Equal(account.Id, ShareData.MyUserInfo.userId);
+        }
+    }
+
+    [Fact]
+    public void AChallengeFromAFriendIsAcceptedAndWonWhenHeSurrenders()
+    {
+        using (var world = new GameWorld())
+        {
+            LogIn(world, "tester");
+            using (OtherPlayer rival = Online(world, "rival"))
+            {
+                rival.Send(SFCommand.JOIN_ROOM_TYPE_BY_INVITE, Named(ParamId.inviteename, "tester"));
+                ChallengeNotification note = DontDestroy.Instance.challengeNotification;
+                Assert.True(world.RunUntil(() => note.acceptBtn.onClick.Count > 0));
+                Assert.True(note.gameObject.activeSelf && note.acceptBtn.gameObject.activeSelf);
+                world.Click("acceptBtn");
+                // Both go to the match address; the one challenged plays the match the server made.
+                Assert.True(world.Reach("PrePvp"));
+                Assert.True(world.RunUntil(() => ShareData.CompetitorData != null && ShareData.CurrentRoomPvP != null));
+                Assert.Equal("rival", ShareData.CompetitorData.username);
+                Assert.Equal(10, ShareData.CurrentRoomPvP.fee);
+                Assert.True(world.Reach("Campaign"));
+                Assert.True(world.RunUntil(() => CampaignScene.Instance.ListTower.ContainsKey(2)));
+                rival.Send(SFCommand.PLAYER_SURRENDER, new SFSObject());
+                Assert.True(world.RunUntil(() => Top<EndgameDialog>() != null));
+                EndgameDialog end = Top<EndgameDialog>();
+                Assert.Equal("victory_text", end.victoryText.spriteName);
+                Assert.Equal(new[] { "+10", "+20", "+16" }, new[] { end.gemContent.text, end.expContent.text, end.eloContetnt.text });
+                Assert.Equal(110, ShareData.MyUserInfo.gems);
+                Assert.Contains(SFCommand.END_GAME, rival.Heard);
+            }
+        }
+    }
+
+    [Fact]
+    public void ADeclinedChallengeLeavesBothInTheLobbyAndAnOfflinePlayerCannotBeChallenged()
+    {
+        using (var world = new GameWorld())
+        {
+            LogIn(world, "tester");
+            using (OtherPlayer rival = Online(world, "rival"))
+            {
+                rival.Send(SFCommand.JOIN_ROOM_TYPE_BY_INVITE, Named(ParamId.inviteename, "tester"));
+                ChallengeNotification note = DontDestroy.Instance.challengeNotification;
+                Assert.True(world.RunUntil(() => note.acceptBtn.onClick.Count > 0));
+                world.Click("closeBtn");
+                Assert.True(world.RunUntil(() => !note.gameObject.activeSelf));
+                world.Frames(60);
+                Assert.Equal("Main", world.Scene);
+                Assert.Empty(world.GameServer.Matches);
+                Assert.DoesNotContain(SFCommand.FOUND_COMPETITOR, rival.Heard);
+            }
+            MyNetworkHandler.Instance.Challenge("nova");
+            Assert.True(world.RunUntil(() => world.Toasts.Contains("Error.PlayerOffline")));
+        }
+    }
+
+    [Fact]
+    public void TheRankingShowsTheTopPlayersAndMyTierAndChallengesFromTheList()
+    {
+        using (var world = new GameWorld())
+        {
+            world.LogInAsGuest();
+            world.Click("RankingBtn");
+            Assert.True(world.Reach("Ranking"));
+            TopPlayerPanel top = Ranking.instance.tabContents[0].GetComponent<TopPlayerPanel>();
+            Assert.True(world.RunUntil(() => top.itemHolder.transform.childCount == 5));
+            Assert.Equal(new[] { "ace", "rival", "tester", "nova", ShareData.Username },
+                top.itemHolder.GetComponentsInChildren<ItemNormalRank>().Select(r => r.playerName.text));
+            Assert.Equal("5", top.myRankItem.playerId.text);
+            // My tier: nova still plays her rank battles (one won, one lost), the others are ranked.
+            MyRankPanel tier = Ranking.instance.tabContents[1].GetComponent<MyRankPanel>();
+            Assert.True(world.RunUntil(() => tier.normalRankHolder.transform.childCount == 3));
+            Assert.Equal("Tier I", tier.tierLbl.text);
+            ItemBestOf5 nova = tier.bestOf5Holder.GetComponentInChildren<ItemBestOf5>();
+            Assert.Equal("nova", nova.playerName.text);
+            Assert.Equal(new[] { "check_icon", "cross_icon", "empty_icon" }, nova.groupBestOfFive.GetComponentsInChildren<UISprite>().Take(3).Select(s => s.spriteName));
+            world.Click("MyTierTab");
+            Assert.False(top.gameObject.activeSelf);
+            world.Click("TopPlayersTab");
+            Assert.True(top.gameObject.activeSelf);
+            // A player of the list is challenged from the popup.
+            using (OtherPlayer rival = Online(world, "rival"))
+            {
+                top.itemHolder.transform.GetChild(1).gameObject.SendMessage("OnClick");
+                Assert.True(Ranking.instance.invitePopup.gameObject.activeSelf);
+                world.Click("challengeBtn");
+                Assert.True(world.RunUntil(() => rival.Heard.Contains(SFCommand.JOIN_ROOM_TYPE_BY_INVITE_RECEIVE)));
+                ChallengeNotification note = DontDestroy.Instance.challengeNotification;
+                Assert.True(world.RunUntil(() => note.mainMessage.text == "UI.WaitingInviter"));
+                Assert.True(note.gameObject.activeSelf);
+                Assert.False(note.acceptBtn.gameObject.activeSelf);
+            }
+            // The season comes from the web API too.
+            WSSeason season = null;
+            Singleton<WebAPIConfig>.Instance.GetSeason(s => season = s);
+            Assert.True(world.RunUntil(() => season != null));
+            Assert.Equal("Season 1", season.data.Single().name);
+        }
+    }
+
+    [Fact]
+    public void TheClassSelectShowsEachClassesStatsAndTheLobbyGoesToTheBattleOfARoomJoined()
+    {
+        using (var world = new GameWorld())
+        {
+            world.LogInAsGuest();
+            SceneManager.LoadScene("ClassSelect");
+            Assert.True(world.Reach("ClassSelect"));
+            world.Frames(2);
+            var scene = UnityEngine.Object.FindObjectOfType<ClassSelectScene>();
+            Func<Transform, int> points = grid => grid.GetComponentsInChildren<UISprite>().Count(s => s.spriteName == "selectclass_progresss_fill");
+            Assert.Equal(new[] { 1, 2, 3, 4 }, new[] { scene.PhysicAttack[0], scene.MagicAttack[0], scene.HP[0], scene.MoveSpeed[0] }.Select(points));
+            Assert.Equal(new[] { 2, 4, 6, 8 }, new[] { scene.PhysicAttack[1], scene.MagicAttack[1], scene.HP[1], scene.MoveSpeed[1] }.Select(points));
+            world.Click("HumanBtn");
+            Assert.True(world.Reach("Main"));
+
+            SceneManager.LoadScene("Lobby");
+            Assert.True(world.Reach("Lobby"));
+            world.Frames(2);
+            NetworkConnector.Instance.SfsServices.Send(new JoinRoomRequest("Lobby"));
+            Assert.True(world.Reach("Campaign"));
+            Assert.Equal("Lobby", NetworkConnector.Instance.SfsServices.LastJoinedRoom.Name);
+        }
+    }
+}
