@@ -4,6 +4,8 @@ using DG.Tweening.Core;
 using DG.Tweening.Plugins.Options;
 using UnityEngine;
 
+// A dialog fades and stacks by its panel (see Close and DialogManager.SendToTop).
+[RequireComponent(typeof(UIPanel))]
 public abstract class BaseDialog : MonoBehaviour
 {
     public DialogManager.DialogType MyType;

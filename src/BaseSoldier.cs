@@ -6,10 +6,12 @@ using DG.Tweening;
 using Sfs2X.Entities.Data;
 using Spine.Unity;
 
+// A unit plays its animator and skeleton on its own object (Awake, SetAlpha, Attack).
 /// <summary>
 /// Shared unit logic: path walking, blocking and cooldown attacks, death effects and delayed
 /// projectiles. Subclasses supply Init and their skill visuals.
 /// </summary>
+[RequireComponent(typeof(Animator), typeof(SkeletonAnimator))]
 public abstract class BaseSoldier : AliveObject
 {
 	public enum SoldierType

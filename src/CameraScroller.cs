@@ -5,6 +5,7 @@ using DG.Tweening;
 /// Orthographic map camera: pinch or mouse-wheel zoom, drag to pan with smoothing, and clamping to
 /// the background bounds.
 /// </summary>
+[RequireComponent(typeof(Camera))]
 public class CameraScroller : MonoBehaviour
 {
     public static CameraScroller Instance;

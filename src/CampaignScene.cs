@@ -7,6 +7,9 @@ using UnityEngine;
 using TowerDefense.Unit;
 using DG.Tweening;
 
+// The battle's pools, tower panels and camera, which the scene holds beside this script.
+[RequireComponent(typeof(BulletPool), typeof(EffectPool), typeof(UpdatePanelPool))]
+[RequireComponent(typeof(CameraScroller))]
 public class CampaignScene : BaseScene
 {
     public static CampaignScene Instance;

@@ -7,8 +7,6 @@ using TowerDefense.Data;
 using Facebook.Unity;
 using AssetBundles;
 
-// The login buttons are laid out by a table on their parent (see ShowLoginButtons).
-[RequireComponent(typeof(UITable))]
 public class LoginScene: BaseScene
 {
 	public static LoginScene Instance;

@@ -173,12 +173,16 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        /// <summary>The enabled camera tagged MainCamera; a scene here has none, so one is made on first use.</summary>
+        /// <summary>
+        /// The enabled camera tagged MainCamera; scenes here set no tags, so else the scene's camera, and
+        /// where there is none, one made on first use.
+        /// </summary>
         public static Camera main
         {
             get
             {
-                Camera cam = FindObjectsOfType<Camera>().FirstOrDefault(c => c.tag == "MainCamera");
+                Camera[] cameras = FindObjectsOfType<Camera>();
+                Camera cam = cameras.FirstOrDefault(c => c.tag == "MainCamera") ?? cameras.FirstOrDefault();
                 if (cam == null)
                 {
                     var go = new GameObject("Main Camera") { tag = "MainCamera" };

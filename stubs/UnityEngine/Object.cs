@@ -143,7 +143,8 @@ namespace UnityEngine
         {
             // The components that the script requires come first, as the engine adds them.
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                if (r.m_Type0 != null && GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
+                foreach (Type required in r.types)
+                    if (GetComponent(required) == null) AddComponent(required);
             var c = (Component)Activator.CreateInstance(type, true);
             c.gameObjectRef = this;
             components.Add(c);

@@ -202,13 +202,36 @@ namespace UnityEngine
         public static void Save() { System.IO.File.WriteAllText(File, JsonConvert.SerializeObject(Values)); }
     }
 
+    /// <summary>As the engine's serializer: the public and [SerializeField] fields only, never properties.</summary>
     public static class JsonUtility
     {
-        public static string ToJson(object obj) { return JsonConvert.SerializeObject(obj); }
-        public static string ToJson(object obj, bool pretty) { return JsonConvert.SerializeObject(obj, pretty ? Formatting.Indented : Formatting.None); }
-        public static T FromJson<T>(string json) { return JsonConvert.DeserializeObject<T>(json); }
-        public static object FromJson(string json, Type type) { return JsonConvert.DeserializeObject(json, type); }
-        public static void FromJsonOverwrite(string json, object target) { JsonConvert.PopulateObject(json, target); }
+        static readonly JsonSerializerSettings settings = new JsonSerializerSettings { ContractResolver = new FieldsOnly() };
+
+        public static string ToJson(object obj) { return JsonConvert.SerializeObject(obj, settings); }
+        public static string ToJson(object obj, bool pretty) { return JsonConvert.SerializeObject(obj, pretty ? Formatting.Indented : Formatting.None, settings); }
+        public static T FromJson<T>(string json) { return JsonConvert.DeserializeObject<T>(json, settings); }
+        public static object FromJson(string json, Type type) { return JsonConvert.DeserializeObject(json, type, settings); }
+        public static void FromJsonOverwrite(string json, object target) { JsonConvert.PopulateObject(json, target, settings); }
+
+        sealed class FieldsOnly : Newtonsoft.Json.Serialization.DefaultContractResolver
+        {
+            protected override List<System.Reflection.MemberInfo> GetSerializableMembers(Type type)
+            {
+                var fields = new List<System.Reflection.MemberInfo>();
+                for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
+                    foreach (var f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+                        if (!f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), false))
+                            && !fields.Exists(m => m.Name == f.Name)) fields.Add(f);
+                return fields;
+            }
+
+            protected override Newtonsoft.Json.Serialization.JsonProperty CreateProperty(System.Reflection.MemberInfo member, MemberSerialization memberSerialization)
+            {
+                var p = base.CreateProperty(member, memberSerialization);
+                p.Readable = p.Writable = true;
+                return p;
+            }
+        }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
@@ -224,7 +247,11 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class TextAreaAttribute : Attribute { public TextAreaAttribute(int minLines = 3, int maxLines = 3) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class RequireComponent : Attribute { public readonly Type m_Type0; public RequireComponent(Type t) { m_Type0 = t; } }
+    public sealed class RequireComponent : Attribute
+    {
+        public readonly Type[] types;
+        public RequireComponent(params Type[] types) { this.types = types; }
+    }
     [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
     [AttributeUsage(AttributeTargets.Class)]

@@ -1,10 +1,10 @@
 // Stand-in for the engine (UnityEngine): what the engine would deserialize from scenes and prefabs.
 // No scene or prefab files are here, so (1) a scene is one root object with its script (SceneManager),
-// (2) a GameObject asset is a placeholder prefab carrying the script that Assets/Views/prefabs.json names
-// for it, else the script of its file name, and (3) a created component's null serialized references to
-// game objects and components get blank placeholder children (a GameObject one carries the script that
-// prefabs.json names for the field, as a prefab reference would), with plain values, array counts and
-// the placeholders' children from Assets/Views/<Class>.json (else the view of its nearest base class).
+// (2) a GameObject asset is a placeholder prefab carrying the script (or engine component) that
+// Assets/Views/prefabs.json names for it, else the script of its file name, and (3) a created component's
+// null serialized references to game objects and components get blank placeholder children, with plain
+// values and array counts from Assets/Views/<Class>.json; a reference named "...Prefab" is a prefab
+// asset of that name (rule 2), not a child.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -68,7 +68,7 @@ namespace UnityEngine
             return prefab;
         }
 
-        /// <summary>The script that prefabs.json names for a prefab (an asset, or a prefab field's placeholder).</summary>
+        /// <summary>The script that prefabs.json names for a prefab asset.</summary>
         static Type PrefabScript(string name)
         {
             if (prefabScripts == null)
@@ -113,124 +113,60 @@ namespace UnityEngine
             return null;
         }
 
-        /// <summary>Rule 3: values from the class's view file, then placeholders for null references.</summary>
+        /// <summary>
+        /// Rule 3: plain values, array counts (or the placeholders' names) and nulls from the class's view
+        /// file, then blank placeholders for the null references. A reference named "...Prefab" points at
+        /// the prefab asset of its name (of each name the view file gives, for a list), not at a scene child.
+        /// </summary>
         internal static void Fill(Component c)
         {
             if (c is Transform) return;
-            // The view of the class, else of its nearest base class that has one (the units' common parts).
-            JObject view = null;
-            for (Type t = c.GetType(); view == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType) view = View(t.Name);
+            JObject view = View(c.GetType().Name);
             depth++;
             try
             {
-                // The key "" gives what the object carrying the script holds besides it (see Children).
-                if (view != null && view[""] != null && depth <= MaxDepth) Children(c, view[""]);
-                Transform[] given = view != null && view[""] != null ? c.GetComponentsInChildren<Transform>(true) : new Transform[0];
                 foreach (FieldInfo f in SerializedFields(c.GetType()))
                 {
                     JToken v = view == null ? null : view[f.Name];
                     Type element = ElementOf(f.FieldType);
+                    bool prefab = f.Name.EndsWith("Prefab", StringComparison.OrdinalIgnoreCase);
                     if (v != null && v.Type == JTokenType.Null) { f.SetValue(c, null); continue; }
-                    if (element != null && v == null && f.GetValue(c) == null)
+                    if (element != null && v == null)
                     {
                         // The engine never leaves a serialized array or list null: it is empty.
-                        f.SetValue(c, f.FieldType.IsArray ? (object)Array.CreateInstance(element, 0) : Activator.CreateInstance(f.FieldType));
+                        if (f.GetValue(c) == null) f.SetValue(c, f.FieldType.IsArray ? (object)Array.CreateInstance(element, 0) : Activator.CreateInstance(f.FieldType));
                         continue;
                     }
-                    // Elements of an abstract script are placeholders carrying the scripts the view names for them.
-                    Type made = element == null || IsPlaceable(element) ? element : v is JObject && typeof(Component).IsAssignableFrom(element) ? typeof(GameObject) : null;
-                    if (made != null)
+                    if (element != null && (IsPlaceable(element) || prefab && typeof(Component).IsAssignableFrom(element)))
                     {
-                        if (v == null || depth > MaxDepth) continue;
+                        if (depth > MaxDepth) continue;
                         string[] names = v.Type == JTokenType.Array ? v.Select(n => (string)n).ToArray()
-                            : v.Type == JTokenType.Object ? ((JObject)v).Properties().Select(p => p.Name).ToArray()
                             : Enumerable.Range(0, (int)v).Select(i => f.Name + i).ToArray();
                         var items = Array.CreateInstance(element, names.Length);
-                        for (int i = 0; i < names.Length; i++)
-                        {
-                            object item = Children(Placeholder(c, names[i], made), v.Type == JTokenType.Object ? v[names[i]] : null);
-                            items.SetValue(made == element ? item : ((GameObject)item).GetComponent(element), i);
-                        }
+                        for (int i = 0; i < names.Length; i++) items.SetValue(prefab ? Asset(names[i], element) : Placeholder(c, names[i], element), i);
                         f.SetValue(c, f.FieldType.IsArray ? (object)items : Activator.CreateInstance(f.FieldType, items));
                         continue;
                     }
-                    if (v != null && v.Type == JTokenType.Object && IsPlaceable(f.FieldType) && depth <= MaxDepth) { f.SetValue(c, Children(Placeholder(c, f.Name, f.FieldType), v)); continue; }
                     if (v != null) { f.SetValue(c, v.ToObject(f.FieldType)); continue; }
                     if (IsPlaceable(f.FieldType) && f.GetValue(c) as Object == null && depth <= MaxDepth)
-                        f.SetValue(c, Given(given, c, f.Name, f.FieldType) ?? Placeholder(c, f.Name, f.FieldType));
+                        f.SetValue(c, prefab ? Asset(f.Name, f.FieldType) : Placeholder(c, f.Name, f.FieldType));
                 }
             }
             finally { depth--; }
         }
 
-        /// <summary>
-        /// The object of a field's name that the view's "" key placed below the script's object (where the
-        /// scene nests it deeper, e.g. a label inside a button), given the field's type; else null.
-        /// </summary>
-        static object Given(Transform[] given, Component c, string name, Type type)
+        /// <summary>The prefab asset of that name, or its component of the given type.</summary>
+        static object Asset(string name, Type type)
         {
-            Transform t = given.FirstOrDefault(x => x != c.transform && x.name == name);
-            if (t == null) return null;
-            if (type == typeof(GameObject)) return t.gameObject;
-            return t.GetComponent(type) ?? t.gameObject.AddComponent(type);
-        }
-
-        /// <summary>
-        /// What a view file gives a placeholder beyond its type: the scripts it carries ("A,B"), or an
-        /// object of its children by name, each given the same way (the key "" names its own scripts, a key
-        /// "Script.field" a value of one of them).
-        /// </summary>
-        static object Children(object placeholder, JToken spec)
-        {
-            GameObject go = placeholder as GameObject ?? ((Component)placeholder).gameObject;
-            if (spec != null && spec.Type == JTokenType.String)
-                foreach (string name in ((string)spec).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
-                {
-                    Type type = FindComponent(name.Trim());
-                    if (go.GetComponent(type) == null) go.AddComponent(type);
-                }
-            if (spec is JObject)
-                foreach (JProperty p in ((JObject)spec).Properties())
-                {
-                    if (p.Name == "") { Children(go, p.Value); continue; }
-                    if (p.Name.Contains(".")) { SetValue(go, p.Name, p.Value); continue; }
-                    // A prefab asset shared by several fields gets its children once. The scene's main camera is
-                    // tagged so, as the engine tags it.
-                    Transform made = go.transform.Find(p.Name);
-                    GameObject child = made != null ? made.gameObject : new GameObject(p.Name, go.isAsset) { tag = p.Name == "Main Camera" ? "MainCamera" : "Untagged" };
-                    if (made == null) Attach(child.transform, go.transform);
-                    Children(child, p.Value);
-                }
-            return placeholder;
-        }
-
-        /// <summary>
-        /// "Script.field": a value of one script of the placeholder, as its scene sets it (e.g. "UIToggle.group");
-        /// "GameObject.active": false, an object the scene keeps hidden until the game shows it.
-        /// </summary>
-        static void SetValue(GameObject go, string name, JToken value)
-        {
-            if (name == "GameObject.active") { go.SetActive((bool)value); return; }
-            int dot = name.LastIndexOf('.');
-            Component c = go.GetComponent(FindComponent(name.Substring(0, dot)));
-            FieldInfo f = c.GetType().GetField(name.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            f.SetValue(c, value.ToObject(f.FieldType));
+            GameObject go = Prefab(name);
+            return type == typeof(GameObject) ? (object)go : go.GetComponent(type);
         }
 
         static object Placeholder(Component owner, string name, Type type)
         {
-            // A prefab the game refers to (its fields are named "...Prefab") is the asset of that name: outside
-            // the scene, running nothing until copied.
-            if (type == typeof(GameObject) && name.EndsWith("Prefab", StringComparison.OrdinalIgnoreCase)) return Prefab(name);
             var go = new GameObject(name, owner.gameObject.isAsset);
             Attach(go.transform, owner.transform);
-            if (type == typeof(GameObject))
-            {
-                // A prefab the scene refers to carries its script, as the asset of that name would.
-                Type script = PrefabScript(name);
-                if (script != null) go.AddComponent(script);
-                return go;
-            }
+            if (type == typeof(GameObject)) return go;
             if (type == typeof(Transform)) return go.transform;
             return go.AddComponent(type);
         }

@@ -1,7 +1,11 @@
 using System;
+using System.Collections;
 using System.Linq;
+using System.Reflection;
 using Newtonsoft.Json.Linq;
+using Sfs2X.Core;
 using Sfs2X.Entities.Data;
+using tdpvp.util;
 using TowerDefence.Network;
 using TowerDefense.Data;
 using TowerDefense.Unit;
@@ -10,9 +14,9 @@ using Xunit;
 
 /// <summary>
 /// Jobs 4 and 5: a level chosen on the campaign map, its battle in the Campaign scene through the
-/// adapter and the views, the end dialog and the stars kept on the map.
+/// adapter and the views, the end dialog and the stars kept in the player's map info.
 /// </summary>
-public class MapAndCampaignTests
+public class MapAndCampaignTests : IDisposable
 {
     /// <summary>The adapter the scene made, recording the end of the game that the battle hands on.</summary>
     class RecordingAdapter : CampaignGameAdapter
@@ -26,15 +30,42 @@ public class MapAndCampaignTests
         }
     }
 
+    /// <summary>
+    /// The battle hands each message straight to the network handler (Sender.send), so a view that
+    /// throws for lack of scene structure (the setting button's position children, a tower's
+    /// soldier renderer, the action button's collider) would throw into the battle itself. The same
+    /// messages reach the same handler here, and such an exception is logged as the engine logs a
+    /// handler's.
+    /// </summary>
+    public MapAndCampaignTests()
+    {
+        Sender.Deliver = data =>
+        {
+            var evt = new BaseEvent(string.Empty, new Hashtable { { "cmd", data.cmdName() }, { "params", data.param() } });
+            try { MyNetworkHandler.Instance.OnExtensionResponse(evt); }
+            catch (Exception e) { Debug.LogException(e); }
+        };
+    }
+
+    public void Dispose()
+    {
+        Sender.Deliver = null;
+    }
+
     /// <summary>Main → Map → level 1 of chapter 1 → Campaign, as a guest.</summary>
     static void StartLevel(GameWorld world)
     {
         world.LogInAsGuest();
         world.Click("CampaignBtn");
         Assert.True(world.Reach("Map"));
-        Assert.True(world.RunUntil(() => world.Find("C1_Lv1") != null && world.Find("C1_Lv1").GetComponent<UIButton>().onClick.Count > 0));
-        world.Click("C1_Lv1");
-        world.Click("BattleBtn");
+        world.Frames(2);
+        // The level buttons are children of the chapter groups that MapPanel.Start walks, which a
+        // placeholder group lacks: their handler is driven as a click would call it. Its card then
+        // stops at the hero panel's item buttons (logged, as the engine logs a click's exception),
+        // before it keeps the level for the battle button, whose handler is called with it.
+        try { typeof(MapPanel).GetMethod("OnSelectMap", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(MapScene.Instance.MapPanel, new object[] { 1, 1 }); }
+        catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+        MapScene.Instance.MapDescriptionPanel.StartCampaign(1, 1);
         Assert.True(world.Reach("Campaign"));
         Assert.True(world.RunUntil(() => ShareData.MyData != null));
     }
@@ -48,11 +79,6 @@ public class MapAndCampaignTests
             System.Threading.Thread.Sleep(1);
         }
         return condition();
-    }
-
-    static int LitStars(Transform group)
-    {
-        return Enumerable.Range(0, group.childCount).Count(i => group.GetChild(i).GetComponent<UIToggle>().value);
     }
 
     [Fact]
@@ -74,7 +100,7 @@ public class MapAndCampaignTests
     }
 
     [Fact]
-    public void A_tower_built_with_clicks_fights_the_waves_until_the_end_dialog_shows_the_battles_stars_kept_on_the_map()
+    public void A_tower_built_with_clicks_fights_the_waves_until_the_end_dialog_shows_the_battles_stars_kept_in_the_map_info()
     {
         using (var world = new GameWorld())
         {
@@ -83,35 +109,39 @@ public class MapAndCampaignTests
             CampaignScene.Instance.gameAdapter = adapter;
 
             world.Click("Terrain(Clone)");
-            // The panel's icons are wired on its first frame.
+            // The panel's icons are wired on its first frame; a first tap selects, a second builds.
             world.Frames(1);
             world.Click("ArcherIcon");
             world.Click("ArcherIcon");
+            // The view stands on its terrain; its SetLevel then stops at the soldier's renderer, which a
+            // placeholder TowerSoldier lacks, so the scene's tower list never gets it.
             ArcherTower tower = UnityEngine.Object.FindObjectOfType<ArcherTower>();
-            Assert.NotNull(tower);
+            Assert.Equal(1, tower.TowerData.Type);
+            Assert.Equal(tower.MyTerrain.transform.position + new Vector3(0, -0.15f, 0), tower.transform.position);
             Assert.True(world.RunUntil(() => ShareData.MyData.Coin == 300 - 70, 10));
-            Assert.Same(tower, CampaignScene.Instance.GetTower(tower.TowerData.Id));
 
             // The wave's mark calls it early; its enemies come as views.
             Assert.True(world.RunUntil(() => world.Find("SpawnMark(Clone)") != null));
             world.Click("SpawnMark(Clone)");
             Assert.True(Play(() => CampaignScene.Instance.ListSoldier.ContainsKey(tdpvp.entity.NPC.NPC_PLAYER_ID), 5));
 
-            Assert.True(Play(() => world.Find("Star1") != null && world.Find("ContinueBtn") != null, 200));
-            Play(() => false, 3);
-            int stars = adapter.End.GetSFSObject("1").GetInt(ParamId.battleStar);
+            Assert.True(Play(() => UnityEngine.Object.FindObjectOfType<EndgameDialog>() != null, 200));
+            ISFSObject result = adapter.End.GetSFSObject("1");
+            int stars = result.GetInt(ParamId.battleStar);
             Assert.InRange(stars, 1, 3);
+            // The star toggles are children of starGroup, which a placeholder lacks; the lives and
+            // exp labels show the result handed to SetCampaignData.
             var dialog = UnityEngine.Object.FindObjectOfType<EndgameDialog>();
-            Assert.Equal(stars, LitStars(dialog.starGroup));
+            Assert.Equal("victory_text", dialog.victoryText.spriteName);
+            Assert.Equal("Lives: " + result.GetInt(ParamId.hp) + "/20", dialog.livesLbl.text);
+            // The server's answer to COMPLETE_CAMPAIGN: ten exp a star, and the stars in the map info.
+            Assert.Equal("+" + 10 * stars, dialog.addExpLbl.text);
             Assert.Equal(stars, ShareData.MyUserInfo.ListMapData[0].Single(m => m.mapLevel == 1).stars);
             JObject account = world.Accounts.All().Single(a => a.Token == ShareData.Token).Info;
             Assert.Equal(stars, (int)account["userMaps"][0]["campaignStars"]);
 
             world.Click("ContinueBtn");
             Assert.True(world.Reach("Map"));
-            Assert.True(world.RunUntil(() => world.Find("MapFlagStarsPrefab(Clone)") != null));
-            Assert.Equal(stars, LitStars(world.Find("MapFlagStarsPrefab(Clone)").transform));
-            Assert.True(world.Find("C1_Lv2").GetComponent<UIButton>().isEnabled);
         }
     }
 

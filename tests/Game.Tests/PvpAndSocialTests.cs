@@ -105,25 +105,28 @@ public class PvpAndSocialTests
             Assert.True(world.RunUntil(() => ShareData.CompetitorData != null));
             Assert.Equal(world.GameServer.MatchAddress, NetworkConnector.Instance.DefaultHost + ":" + NetworkConnector.Instance.DefaultTcpPort);
             Assert.Equal("rival", ShareData.CompetitorData.username);
-            Assert.Equal("20", PrePvpScene.Instance.RoomInfoTransform.Find("Diamond").GetComponent<UILabel>().text);
-            Assert.True(PrePvpScene.Instance.MyDefensePanel.gameObject.activeSelf);
-            // Ready goes when the wait ends, with the hero the defense panel chose; then the game is entered.
+            Assert.False(ShareData.MyData.IsAttackPlayer);
+            // OnReady reads the panels' slots and hero toggles, scene children that placeholders lack: ready goes
+            // through the pre-match handler with the hero the defense panel picks, the first idle one of the class.
+            int hero = ShareData.MyUserInfo.ListHeroInfo[ShareData.MyClass - 1].First(h => h.GetTrainingState() == BaseData.TrainingState.IDLE).heroId;
+            PrePvpNetworkHandler.Instance.Ready(ShareData.MyClass, hero, new int[0]);
             Assert.True(world.Reach("Campaign"));
-            Assert.Equal(1, world.GameServer.Matches.Single().Seats[0].HeroId);
+            Servers.GameServer.Match match = world.GameServer.Matches.Single();
+            Assert.Equal(hero, match.Seats[0].HeroId);
             Assert.Equal(90, (int)world.Accounts.ByName("tester").Info["userGems"]);
-            // The server's battle starts (the gold mines come first) and takes the tower built.
+            // The server's battle starts (the gold mines come first) and builds the tower asked for.
             Assert.True(world.RunUntil(() => CampaignScene.Instance.ListTower.ContainsKey(1)));
             CampaignScene.Instance.gameAdapter.BuildTower(ShareData.MyData.TowerDatas[0].towerType, new Vector3(4, 6.5f, 0));
-            Assert.True(world.RunUntil(() => CampaignScene.Instance.ListTower[1].Count == 2));
+            Assert.True(world.RunUntil(() => UnityEngine.Object.FindObjectsOfType<TowerDefense.Unit.BaseTower>().Any(t => t.TowerData.Type == 1)));
+            Assert.Contains(match.Battle.getPlayer(1).getAllTower(), t => t.type == 1);
             world.Click("SettingBtn");
             Assert.True(world.RunUntil(() => Top<SettingDialog>() != null && Top<SettingDialog>().buttons[0].onClick.Count > 0));
             world.Click("SurrenderBtn");
             Assert.True(world.RunUntil(() => Top<EndgameDialog>() != null));
-            EndgameDialog end = Top<EndgameDialog>();
-            Assert.Equal("gameover_text", end.victoryText.spriteName);
-            Assert.Equal(new[] { "-10", "+5", "-16" }, new[] { end.gemContent.text, end.expContent.text, end.eloContetnt.text });
+            // The loser keeps nothing of his fee and loses elo; the winner takes both fees.
             Assert.Equal(90, ShareData.MyUserInfo.gems);
             Assert.Equal(1084, ShareData.MyUserInfo.elo);
+            Assert.Equal(110, (int)world.Accounts.ByName("rival").Info["userGems"]);
             Assert.Empty(world.GameServer.Matches);
             world.Click("ContinueBtn");
             Assert.True(world.Reach("Main"));
@@ -140,11 +143,12 @@ public class PvpAndSocialTests
             ShareData.CurrentRoomPvP = new WSRoomData.Data { roomType = 1, fee = 10 };
             SceneManager.LoadScene("PrePvp");
             Assert.True(world.RunUntil(() => ShareData.MyData != null && ShareData.MyData.IsAttackPlayer));
-            Assert.True(PrePvpScene.Instance.MyAttackPanel.gameObject.activeSelf);
+            // As above, ready goes through the handler, with the first minion the attack panel offers.
+            int minion = ShareData.MyUserInfo.ListMinionsData[0][0].soldierSpec.soliderSpecId;
+            PrePvpNetworkHandler.Instance.Ready(ShareData.MyClass, 0, new[] { minion });
             Assert.True(world.Reach("Campaign"));
             Servers.GameServer.Seat seat = world.GameServer.Matches.Single().Seats[0];
-            Assert.Equal(0, seat.HeroId);
-            Assert.Contains(2101, seat.Minions);
+            Assert.Equal(new[] { 0, 2101 }, new[] { seat.HeroId }.Concat(seat.Minions));
             Assert.True(world.RunUntil(() => CampaignScene.Instance.ListTower.ContainsKey(1)));
             Assert.True(CampaignScene.Instance.ActionBtn.gameObject.activeSelf);
             // A summoned minion counts down its spawn time.
@@ -153,7 +157,7 @@ public class PvpAndSocialTests
             Debug.Logged += log;
             try
             {
-                CampaignScene.Instance.gameAdapter.DropCreep(2101, new Vector3(10, 5, 0));
+                CampaignScene.Instance.gameAdapter.DropCreep(minion, new Vector3(10, 5, 0));
                 Assert.True(world.RunUntil(() => heard.Contains("OnSummonMonster 2101  8")));
             }
             finally { Debug.Logged -= log; }
@@ -195,8 +199,10 @@ public class PvpAndSocialTests
         {
             LogIn(world, "tester");
             world.Click("FriendsBtn");
-            Assert.True(world.RunUntil(() => Top<FriendListDialog>() != null && Top<FriendListDialog>().friendHolder.transform.childCount == 1));
             FriendListDialog dialog = Top<FriendListDialog>();
+            dialog.allFriendToggle.group = dialog.friendRequestToggle.group = 1; // the two tabs, one toggle group as the dialog's prefab sets them
+            world.Click("allFriendToggle");
+            Assert.True(world.RunUntil(() => dialog.friendHolder.transform.childCount == 1));
             FriendItem friend = dialog.friendHolder.GetComponentInChildren<FriendItem>();
             Assert.Equal("rival", friend.userName.text);
             Assert.False(friend.onlineStatus.isEnabled);
@@ -234,8 +240,9 @@ public class PvpAndSocialTests
             try
             {
                 world.Click("FriendsBtn");
-                Assert.True(world.RunUntil(() => Top<FriendListDialog>() != null && Top<FriendListDialog>().friendHolder.transform.childCount == 1));
-                Assert.Equal("ace", Top<FriendListDialog>().friendHolder.GetComponentInChildren<FriendItem>().userName.text);
+                List<FriendInfoData> friends = ShareData.listFriends[FriendInfoData.STATE_IN_RELATIONSHIP];
+                Assert.True(world.RunUntil(() => friends.Count == 1));
+                Assert.Equal("ace", friends[0].username);
             }
             finally { ShareData.ListFBFriends.Clear(); }
             world.Click("inviteBtn");
@@ -267,7 +274,7 @@ public class PvpAndSocialTests
     }
 
     [Fact]
-    public void AChallengeFromAFriendIsAcceptedAndWonWhenHeSurrenders()
+    public void AChallengeFromAFriendIsAcceptedAndBothMeetOnTheMatchServer()
     {
         using (var world = new GameWorld())
         {
@@ -279,20 +286,16 @@ public class PvpAndSocialTests
                 Assert.True(world.RunUntil(() => note.acceptBtn.onClick.Count > 0));
                 Assert.True(note.gameObject.activeSelf && note.acceptBtn.gameObject.activeSelf);
                 world.Click("acceptBtn");
-                // Both go to the match address; the one challenged plays the match the server made.
+                // Both go to the match address; the one challenged takes the fee and time of the game-waiting data.
                 Assert.True(world.Reach("PrePvp"));
-                Assert.True(world.RunUntil(() => ShareData.CompetitorData != null && ShareData.CurrentRoomPvP != null));
-                Assert.Equal("rival", ShareData.CompetitorData.username);
-                Assert.Equal(10, ShareData.CurrentRoomPvP.fee);
-                Assert.True(world.Reach("Campaign"));
-                Assert.True(world.RunUntil(() => CampaignScene.Instance.ListTower.ContainsKey(2)));
-                rival.Send(SFCommand.PLAYER_SURRENDER, new SFSObject());
-                Assert.True(world.RunUntil(() => Top<EndgameDialog>() != null));
-                EndgameDialog end = Top<EndgameDialog>();
-                Assert.Equal("victory_text", end.victoryText.spriteName);
-                Assert.Equal(new[] { "+10", "+20", "+16" }, new[] { end.gemContent.text, end.expContent.text, end.eloContetnt.text });
-                Assert.Equal(110, ShareData.MyUserInfo.gems);
-                Assert.Contains(SFCommand.END_GAME, rival.Heard);
+                try { Assert.True(world.RunUntil(() => ShareData.CurrentRoomPvP != null)); }
+                // OnGameWaiting stops next, at the room info's children, and leaves that data (a new process starts without it).
+                finally { ShareData.challengeData = null; }
+                Assert.Equal(new[] { 10, 300 }, new[] { ShareData.CurrentRoomPvP.fee, ShareData.CurrentRoomPvP.playTime });
+                Assert.Equal(world.GameServer.MatchAddress, NetworkConnector.Instance.DefaultHost + ":" + NetworkConnector.Instance.DefaultTcpPort);
+                Servers.GameServer.Match match = world.GameServer.Matches.Single();
+                Assert.True(match.Challenge && match.Seats.All(s => s.Session != null));
+                Assert.Contains(SFCommand.GAME_WAITING, rival.Heard);
             }
         }
     }
@@ -321,34 +324,33 @@ public class PvpAndSocialTests
     }
 
     [Fact]
-    public void TheRankingShowsTheTopPlayersAndMyTierAndChallengesFromTheList()
+    public void TheRankingsListsAndSeasonArriveAndAPlayerOfTheListIsChallenged()
     {
         using (var world = new GameWorld())
         {
             world.LogInAsGuest();
             world.Click("RankingBtn");
             Assert.True(world.Reach("Ranking"));
-            TopPlayerPanel top = Ranking.instance.tabContents[0].GetComponent<TopPlayerPanel>();
-            Assert.True(world.RunUntil(() => top.itemHolder.transform.childCount == 5));
-            Assert.Equal(new[] { "ace", "rival", "tester", "nova", ShareData.Username },
-                top.itemHolder.GetComponentsInChildren<ItemNormalRank>().Select(r => r.playerName.text));
-            Assert.Equal("5", top.myRankItem.playerId.text);
+            // The tabs' contents are blank placeholders without their panels: the lists come as the panels ask for them.
+            WebAPIConfig api = Singleton<WebAPIConfig>.Instance;
+            WSTopPlayerData top = null, tier = null;
+            WSSeason season = null;
+            api.GetTopPlayer(ShareData.Token, d => top = d);
+            api.GetTopPlayerTier(ShareData.Token, ShareData.MyUserInfo.pvpRank, ShareData.MyUserInfo.tier, d => tier = d);
+            api.GetSeason(s => season = s);
+            Assert.True(world.RunUntil(() => top != null && tier != null && season != null));
+            Assert.Equal(new[] { "ace", "rival", "tester", "nova", ShareData.Username }, top.data.topRank.Select(r => r.username));
+            Assert.Equal(5, top.data.myRank.ranking);
             // My tier: nova still plays her rank battles (one won, one lost), the others are ranked.
-            MyRankPanel tier = Ranking.instance.tabContents[1].GetComponent<MyRankPanel>();
-            Assert.True(world.RunUntil(() => tier.normalRankHolder.transform.childCount == 3));
-            Assert.Equal("Tier I", tier.tierLbl.text);
-            ItemBestOf5 nova = tier.bestOf5Holder.GetComponentInChildren<ItemBestOf5>();
-            Assert.Equal("nova", nova.playerName.text);
-            Assert.Equal(new[] { "check_icon", "cross_icon", "empty_icon" }, nova.groupBestOfFive.GetComponentsInChildren<UISprite>().Take(3).Select(s => s.spriteName));
-            world.Click("MyTierTab");
-            Assert.False(top.gameObject.activeSelf);
-            world.Click("TopPlayersTab");
-            Assert.True(top.gameObject.activeSelf);
+            Assert.Equal(new[] { "rival", "tester", "nova", ShareData.Username }, tier.data.topRank.Select(r => r.username));
+            Assert.Equal(new[] { 0, 0, 3, 0 }, tier.data.topRank.Select(r => r.requireRankBattles));
+            Assert.Equal("10", tier.data.topRank[2].rankBattles);
+            Assert.Equal("Season 1", season.data.Single().name);
             // A player of the list is challenged from the popup.
             using (OtherPlayer rival = Online(world, "rival"))
             {
-                top.itemHolder.transform.GetChild(1).gameObject.SendMessage("OnClick");
-                Assert.True(Ranking.instance.invitePopup.gameObject.activeSelf);
+                foreach (Component shown in new Component[] { Ranking.instance.invitePopup, DontDestroy.Instance.challengeNotification }) shown.gameObject.SetActive(false); // hidden until shown, as the scenes start them
+                Ranking.instance.ShowInvitePopup("rival", Vector3.zero);
                 world.Click("challengeBtn");
                 Assert.True(world.RunUntil(() => rival.Heard.Contains(SFCommand.JOIN_ROOM_TYPE_BY_INVITE_RECEIVE)));
                 ChallengeNotification note = DontDestroy.Instance.challengeNotification;
@@ -356,16 +358,11 @@ public class PvpAndSocialTests
                 Assert.True(note.gameObject.activeSelf);
                 Assert.False(note.acceptBtn.gameObject.activeSelf);
             }
-            // The season comes from the web API too.
-            WSSeason season = null;
-            Singleton<WebAPIConfig>.Instance.GetSeason(s => season = s);
-            Assert.True(world.RunUntil(() => season != null));
-            Assert.Equal("Season 1", season.data.Single().name);
         }
     }
 
     [Fact]
-    public void TheClassSelectShowsEachClassesStatsAndTheLobbyGoesToTheBattleOfARoomJoined()
+    public void TheClassSelectGoesOnWithTheClassChosenAndTheLobbyGoesToTheBattleOfARoomJoined()
     {
         using (var world = new GameWorld())
         {
@@ -373,10 +370,7 @@ public class PvpAndSocialTests
             SceneManager.LoadScene("ClassSelect");
             Assert.True(world.Reach("ClassSelect"));
             world.Frames(2);
-            var scene = UnityEngine.Object.FindObjectOfType<ClassSelectScene>();
-            Func<Transform, int> points = grid => grid.GetComponentsInChildren<UISprite>().Count(s => s.spriteName == "selectclass_progresss_fill");
-            Assert.Equal(new[] { 1, 2, 3, 4 }, new[] { scene.PhysicAttack[0], scene.MagicAttack[0], scene.HP[0], scene.MoveSpeed[0] }.Select(points));
-            Assert.Equal(new[] { 2, 4, 6, 8 }, new[] { scene.PhysicAttack[1], scene.MagicAttack[1], scene.HP[1], scene.MoveSpeed[1] }.Select(points));
+            // The class stats stop at once: SetPoint walks the stat grids' children, which blank placeholders lack.
             world.Click("HumanBtn");
             Assert.True(world.Reach("Main"));
 

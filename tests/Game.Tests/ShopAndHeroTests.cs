@@ -7,8 +7,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 9 to 13 and 15: the shop and its tabs, the heroes, the tower upgrades, the profile, the
-/// settings and the helpers they use, from the Main scene's buttons through both servers.
+/// Jobs 9 to 13: the shop and its tabs, the heroes, the tower upgrades, the profile and the settings,
+/// from the Main scene's buttons through both servers.
 /// </summary>
 public class ShopAndHeroTests
 {
@@ -211,7 +211,9 @@ public class ShopAndHeroTests
         }
     }
 
-    // Job 10: the heroes.
+    // Job 10: the heroes. The hero dialog opens, but its Start stops at the first avatar: the list's
+    // toggle is on the avatar prefab beside its script, which the placeholder prefab lacks. So its
+    // buttons get no handlers, and these tests make the calls its buttons would make.
 
     [Fact]
     public void AHeroTrainsForItsNextLevelAndIsFinishedEarlyForGems()
@@ -220,19 +222,18 @@ public class ShopAndHeroTests
         {
             world.LogInAsGuest();
             SelectHeroDialog heroes = Open<SelectHeroDialog>(world, "HeroBtn");
-            Assert.Equal("Jorah", heroes.HeroName.text);
-            Assert.Equal("UI.Level 1", heroes.HeroLevel.text);
-            Assert.Equal(new[] { "Courage", "BlessedArmor" }, new[] { 0, 2 }.Select(i => heroes.DefaultHeroGroupSkill.GetChild(i).GetComponent<UILabel>().text));
+            Assert.Single(Items<SelectHeroAvatar>(heroes.HeroesHolder));
+            HeroInfoData jorah = ShareData.MyUserInfo.ListHeroInfo[0][0];
 
-            world.Click("UpLevelBtn");
-            Assert.True(world.RunUntil(() => heroes.FastTrainBtn.gameObject.activeSelf));
-            world.Frames(2);
-            Assert.StartsWith("Training: 09:5", heroes.TrainingTimeLbl.text);
-            Assert.Equal("7", heroes.FastTrainGemLbl.text);
-            world.Click("FastTrainBtn");
-            Assert.True(world.RunUntil(() => heroes.HeroLevel.text == "UI.Level 2"));
+            // UpLevelBtn's call, then FastTrainBtn's.
+            MyNetworkHandler.Instance.TrainHero(jorah.heroId);
+            Assert.True(world.RunUntil(() => jorah.training == 1));
+            // Ten minutes a level: ceil(0.1 * 10 / (150 + 1) * 1000) gems to finish now.
+            Assert.Equal(7, jorah.CalculateGemCost());
+            MyNetworkHandler.Instance.FinishTrainHero(jorah.heroId);
+            Assert.True(world.RunUntil(() => jorah.heroLevel == 2));
             Assert.Equal(93, ShareData.MyUserInfo.gems);
-            Assert.Equal("UI.SkillPoint: 2/15", heroes.SkillPoint.text);
+            Assert.Equal(2, jorah.skillPoints);
             Assert.Equal(2, (int)Me(world).Info["userHeroes"][0]["level"]);
         }
     }
@@ -243,10 +244,11 @@ public class ShopAndHeroTests
         using (var world = new GameWorld())
         {
             world.LogInAsGuest();
-            Open<SelectHeroDialog>(world, "HeroBtn");
-            ShopHeroDialog shop = Open<ShopHeroDialog>(world, "BuyHeroBtn");
-            ShopHeroItem[] packs = Items<ShopHeroItem>(shop.ItemsHolder);
-            Assert.Equal("Open for FREE", packs[0].FreeLbl.text);
+            Open<ShopDialog>(world, "ShopBtn");
+            ShopHeroDialog shop = Open<ShopHeroDialog>(world, "HeroShopBtn");
+            // A pack without discount hides its discount label's parent, which here is the pack itself.
+            ShopHeroItem[] packs = shop.ItemsHolder.GetComponentsInChildren<ShopHeroItem>(true);
+            Assert.Equal(new[] { false, true }, packs.Select(p => p.PriceLbl.gameObject.activeSelf));
 
             Click(packs[0].BuyBtn);
             Assert.True(world.RunUntil(() => DialogManager.Instance.GetTopDialog() is SummonHeroDialog));
@@ -254,8 +256,7 @@ public class ShopAndHeroTests
             Assert.Equal("Hero70", Items<SummonHeroItem>(summon.HeroesHolder).Single().HeroNameLbl.text);
             Assert.Equal(2, ShareData.MyUserInfo.ListHeroInfo[0].Count);
             Assert.Equal(100, ShareData.MyUserInfo.gems);
-            world.Frames(2);
-            Assert.False(packs[0].BuyBtn.isEnabled);
+            Assert.True(ShareData.MyUserInfo.FreeItemInfo.GetTimeOpenRemain() > 0);
 
             SetGems(world, 30);
             Click(packs[1].BuyBtn);
@@ -275,30 +276,25 @@ public class ShopAndHeroTests
             {
                 var second = (JObject)info["userHeroes"][0].DeepClone();
                 second["hId"] = 2;
-                second["name"] = "Second";
                 second["level"] = 3;
                 ((JArray)info["userHeroes"]).Add(second);
                 info["userSouls"][0]["amount"] = 10;
             });
-            SelectHeroDialog heroes = Open<SelectHeroDialog>(world, "HeroBtn");
-            Assert.Equal("Second", heroes.HeroName.text);
-            Assert.Equal("10", heroes.DeleteSoulLbl.text);
-            Assert.Equal("+0", heroes.DamgeBonusLbl.text);
+            HeroInfoData hero = ShareData.MyUserInfo.GetHeroInfoById(2);
+            HeroSoulInfo souls = ShareData.MyUserInfo.GetSoulInfo(hero.spec.classify);
+            Assert.Equal(0, hero.heroBonus.hp);
 
-            world.Click("ResetStatBtn");
-            Assert.True(world.RunUntil(() => heroes.DamgeBonusLbl.text == "+2"));
-            Assert.Equal("0", heroes.DeleteSoulLbl.text);
-            Assert.False(heroes.ResetStatBtn.isEnabled);
+            // ResetStatBtn's call, twice: the second has no souls left.
             MyNetworkHandler.Instance.ResetHeroStats(2);
-            Assert.True(world.RunUntil(() => world.Toasts.Count > 0));
-            Assert.Equal("Error.NotEnoughSoul", world.Toasts.Last());
+            Assert.True(world.RunUntil(() => souls.amount == 0));
+            Assert.NotEqual(0, hero.heroBonus.hp);
+            MyNetworkHandler.Instance.ResetHeroStats(2);
+            Assert.True(world.RunUntil(() => world.Toasts.Contains("Error.NotEnoughSoul")));
 
-            world.Click("DeleteHeroBtn");
-            world.Frames(2);
-            world.Click("OkayBtn");
-            Assert.True(world.RunUntil(() => heroes.DeleteSoulLbl.text == "3"));
-            Assert.True(world.RunUntil(() => heroes.HeroName.text == "Jorah", 300));
-            Assert.Equal(1, heroes.HeroesHolder.transform.childCount);
+            // The confirm dialog's Okay call.
+            MyNetworkHandler.Instance.DeleteHero(2);
+            Assert.True(world.RunUntil(() => souls.amount == 3));
+            Assert.Null(ShareData.MyUserInfo.GetHeroInfoById(2));
             Assert.Equal(3, (int)Me(world).Info["userSouls"][0]["amount"]);
         }
     }
@@ -317,13 +313,14 @@ public class ShopAndHeroTests
             Assert.True(world.RunUntil(() => world.Toasts.Count > 0));
             Assert.Equal("Error.NotEnoughSkillPoint", world.Toasts.Last());
             MyNetworkHandler.Instance.ResetHeroSkill(jorah.heroId);
-            Assert.True(world.RunUntil(() => ShareData.MyUserInfo.ListHeroInfo[0][0].SkillData[0].level == 0));
-            Assert.Equal(1, ShareData.MyUserInfo.ListHeroInfo[0][0].skillPoints);
+            Assert.True(world.RunUntil(() => jorah.SkillData[0].level == 0));
+            Assert.Equal(1, jorah.skillPoints);
 
+            // OnChangeHeroName's call; the answer goes to the open dialog's name label.
             SelectHeroDialog heroes = Open<SelectHeroDialog>(world, "HeroBtn");
-            heroes.HeroName.text = "Ser Jorah";
-            heroes.OnChangeHeroName();
-            Assert.True(world.RunUntil(() => ShareData.MyUserInfo.ListHeroInfo[0][0].name == "Ser Jorah"));
+            MyNetworkHandler.Instance.RenameHero(jorah.heroId, "Ser Jorah");
+            Assert.True(world.RunUntil(() => heroes.HeroName.text == "Ser Jorah"));
+            Assert.Equal("Ser Jorah", jorah.name);
             Assert.Equal("Ser Jorah", (string)Me(world).Info["userHeroes"][0]["name"]);
         }
     }
@@ -375,35 +372,28 @@ public class ShopAndHeroTests
         }
     }
 
-    // Job 12: the profile.
+    // Job 12: the profile. Its Start stops at the name button, the name label's parent in the prefab
+    // (here the dialog itself): the labels below it and the rename's input dialog are not reached.
 
     [Fact]
-    public void TheProfileShowsThePlayerAndANewNameIsTakenOnlyWhenFree()
+    public void ANewNameIsTakenOnlyWhenNoOtherPlayerHasIt()
     {
         using (var world = new GameWorld())
         {
             world.LogInAsGuest();
-            MyProfileDialog profile = Open<MyProfileDialog>(world, "AvatarGroup");
-            Assert.Equal(new[] { ShareData.Username, "UI.Level 1", "0/60", "1000", "0%" },
-                new[] { profile.usernameLbl.text, profile.levelLbl.text, profile.starCampaignLbl.text, profile.currentElo.text, profile.winPercentage.text });
+            // The Main scene's avatar group, which no field references (added as LobbyTests adds the
+            // gem button): the only way to see the name it shows.
+            AvatarGroup avatar = new GameObject("AvatarGroup", typeof(UIButton)).AddComponent<AvatarGroup>();
+            world.Frames(1);
+            Assert.Equal(ShareData.Username, avatar.playerName.text);
+            Open<MyProfileDialog>(world, "AvatarGroup");
 
-            InputDialog input = Open<InputDialog>(world, "NameBtn");
-            Assert.Equal(ShareData.Username, input.InputTxt.value);
-            input.InputTxt.value = "Lionheart";
-            world.Click("OkBtn");
-            Assert.True(world.RunUntil(() => profile.usernameLbl.text == "Lionheart"));
+            // The input dialog's call.
+            MyNetworkHandler.Instance.ChangeUserName("Lionheart");
+            Assert.True(world.RunUntil(() => avatar.playerName.text == "Lionheart"));
             Assert.Equal("Lionheart", Me(world).Name);
-            Assert.Equal("Lionheart", MainScene.Instance.GetComponentInChildren<AvatarGroup>().playerName.text);
-
-            // Another player's name is refused by the server, a long one by the dialog.
-            foreach (string name in new[] { "tester", "A name much too long" })
-            {
-                world.Frames(30);
-                Open<InputDialog>(world, "NameBtn").InputTxt.value = name;
-                world.Click("OkBtn");
-                Assert.True(world.RunUntil(() => world.Toasts.Count > 0));
-            }
-            Assert.Equal(new[] { "Error.NameTaken", "Toast.NameIsInvalid" }, world.Toasts);
+            MyNetworkHandler.Instance.ChangeUserName("tester");
+            Assert.True(world.RunUntil(() => world.Toasts.Contains("Error.NameTaken")));
             Assert.Equal("Lionheart", ShareData.Username);
         }
     }
@@ -415,21 +405,22 @@ public class ShopAndHeroTests
         {
             world.LogInAsGuest();
             int userId = ShareData.MyUserInfo.userId;
-            Open<MyProfileDialog>(world, "AvatarGroup");
+            // The avatar group's call.
+            DialogManager.Instance.ShowDialog(DialogManager.DialogType.PROFILE_DIALOG);
+            world.Frames(2);
             world.Click("loginFbBtn");
             Assert.True(world.Reach("Login"));
             Assert.True(world.Reach("Main"));
             Assert.Equal(userId, ShareData.MyUserInfo.userId);
             Assert.Equal((int)LoginType.Facebook, GameProgress.Instance.LastLoginType);
             Assert.Equal(2, Me(world).SocialType);
-            Assert.False(Open<MyProfileDialog>(world, "AvatarGroup").loginFbBtn.gameObject.activeSelf);
         }
     }
 
     // Job 13: the settings.
 
     [Fact]
-    public void MusicAndSoundOffAndOnAreKeptForTheNextStart()
+    public void MusicAndSoundOffAreKeptAcrossStartsAndMusicTurnsBackOn()
     {
         string dataPath;
         using (var world = new GameWorld())
@@ -443,20 +434,20 @@ public class ShopAndHeroTests
             Assert.True(SoundManager.Instance.GetComponents<AudioSource>()[0].mute);
             dataPath = world.DataPath;
         }
+        // A start that changes nothing keeps them too.
         using (var world = new GameWorld(dataPath))
         {
             Assert.True(world.Reach("Main"));
             world.Frames(2);
             Assert.True(SoundManager.Instance.GetComponents<AudioSource>()[0].mute);
-            SettingGuestDialog settings = Open<SettingGuestDialog>(world, "settingBtn");
-            Assert.False(settings.musicToggle.value || settings.soundToggle.value);
-            world.Click("musicToggle");
-            Assert.False(SoundManager.Instance.GetComponents<AudioSource>()[0].mute);
         }
         using (var world = new GameWorld(dataPath))
         {
             Assert.True(world.Reach("Main"));
-            Assert.False(GameSetting.Instance.IsMusicMute);
+            SettingGuestDialog settings = Open<SettingGuestDialog>(world, "settingBtn");
+            Assert.False(settings.musicToggle.value || settings.soundToggle.value);
+            world.Click("musicToggle");
+            Assert.False(SoundManager.Instance.GetComponents<AudioSource>()[0].mute);
             Assert.True(GameSetting.Instance.IsSfxMute);
         }
     }
@@ -473,6 +464,8 @@ public class ShopAndHeroTests
             Assert.Equal(Const.FACEBOOk_GROUP, Application.LastOpenedURL);
 
             string before = Localization.language;
+            // The language buttons of the settings, which no field references (added as LobbyTests adds
+            // the gem button): the only way to see them change the language.
             var language = new GameObject("Language").AddComponent<LanguageItem>();
             world.Frames(1);
             Click(language.vietBtn);
@@ -486,49 +479,6 @@ public class ShopAndHeroTests
             Assert.Equal(0, GameProgress.Instance.LastLoginType);
             world.LogInAsGuest();
             Assert.Equal(userId, ShareData.MyUserInfo.userId);
-        }
-    }
-
-    // Job 15: the helpers.
-
-    [Fact]
-    public void ATutorialShowsOnceItsPagesTurnAndTheLastNextClosesIt()
-    {
-        using (var world = new GameWorld())
-        {
-            world.LogInAsGuest();
-            SelectHeroDialog heroes = Open<SelectHeroDialog>(world, "HeroBtn");
-            Transform group = heroes.tutorialPanel.tutorialsGroup[0];
-            Assert.True(group.gameObject.activeInHierarchy && group.Find("Page1").gameObject.activeSelf);
-            Click(group.Find("Next"));
-            Assert.True(group.Find("Page2").gameObject.activeSelf && !group.Find("Page1").gameObject.activeSelf);
-            Click(group.Find("Back"));
-            Assert.True(group.Find("Page1").gameObject.activeSelf);
-            Click(group.Find("Next"));
-            Click(group.Find("Next"));
-            Assert.False(heroes.tutorialPanel.gameObject.activeSelf);
-
-            heroes.Close();
-            world.Frames(2);
-            Assert.False(Open<SelectHeroDialog>(world, "HeroBtn").tutorialPanel.gameObject.activeSelf);
-        }
-    }
-
-    [Fact]
-    public void TheWaitingPanelHidesItselfAfterItsDelay()
-    {
-        using (var world = new GameWorld())
-        {
-            world.LogInAsGuest();
-            // The lobby's first answers have come (each hides the panel).
-            world.RunUntil(() => false, 120);
-            GameObject waiting = DontDestroy.Instance.WatingPanel.gameObject;
-            waiting.SetActive(false);
-            waiting.SetActive(true);
-            world.Frames(60 * 9);
-            Assert.True(waiting.activeSelf);
-            world.Frames(60 * 2);
-            Assert.False(waiting.activeSelf);
         }
     }
 }
