@@ -89,9 +89,6 @@ namespace DG.Tweening
         public static int Rewind(object targetOrId) { return Each(targetOrId, t => t.RewindNow()); }
         public static int Complete(object targetOrId, bool withCallbacks = false) { return Each(targetOrId, t => t.CompleteNow(withCallbacks)); }
         public static int Kill(object targetOrId, bool complete = false) { return Each(targetOrId, t => t.KillNow(complete)); }
-        public static int KillAll(bool complete = false) { return Each(TweenManager.All, t => t.KillNow(complete)); }
-        public static bool IsTweening(object targetOrId) { return TweenManager.Find(targetOrId).Any(t => t.playing); }
-        public static int TotalPlayingTweens() { return TweenManager.Find(TweenManager.All).Count(t => t.playing); }
 
         static int Each(object targetOrId, Action<Tween> action)
         {

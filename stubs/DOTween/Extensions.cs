@@ -44,14 +44,12 @@ namespace DG.Tweening
         public static Sequence Insert(this Sequence s, float atPosition, Tween t) { s.AddTween(Math.Max(0, atPosition), t, false); return s; }
         public static Sequence AppendInterval(this Sequence s, float interval) { s.AddInterval(interval); return s; }
         public static Sequence AppendCallback(this Sequence s, TweenCallback callback) { s.AddCallback(s.duration, callback); return s; }
-        public static Sequence InsertCallback(this Sequence s, float atPosition, TweenCallback callback) { s.AddCallback(Math.Max(0, atPosition), callback); return s; }
     }
 
     public static class TweenExtensions
     {
         public static T Play<T>(this T t) where T : Tween { if (t != null) t.Resume(); return t; }
         public static T Pause<T>(this T t) where T : Tween { if (t != null) t.Halt(); return t; }
-        public static void TogglePause(this Tween t) { if (t != null) { if (t.playing) t.Halt(); else t.Resume(); } }
         public static void PlayForward(this Tween t) { if (t != null) t.Forwards(); }
         public static void PlayBackwards(this Tween t) { if (t != null) t.Backwards(); }
         public static void Restart(this Tween t, bool includeDelay = true) { if (t != null) t.RestartNow(includeDelay); }
@@ -61,10 +59,7 @@ namespace DG.Tweening
         /// <summary>Stops the tween for good; with complete it first jumps to the end, running OnComplete.</summary>
         public static void Kill(this Tween t, bool complete = false) { if (t != null) t.KillNow(complete); }
 
-        public static bool IsActive(this Tween t) { return t != null && t.active; }
-        public static bool IsPlaying(this Tween t) { return t != null && t.active && t.playing; }
         public static bool IsComplete(this Tween t) { return t != null && t.atEnd; }
-        public static bool IsBackwards(this Tween t) { return t != null && t.isBackwards; }
         public static float Duration(this Tween t, bool includeLoops = true) { return t == null ? 0 : includeLoops ? t.FullDuration : t.duration; }
         public static float Elapsed(this Tween t, bool includeLoops = true)
         {

@@ -29,11 +29,6 @@ namespace Facebook.Unity
             LogIn("publish", permissions, callback);
         }
 
-        public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
-        {
-            LogIn("read", permissions, callback);
-        }
-
         // Token "stub-<kind>-<n>[-perm,perm]" and user id 100000000000000 + n for the n-th login.
         static void LogIn(string kind, IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
         {

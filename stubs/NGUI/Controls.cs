@@ -309,13 +309,11 @@ public class UICamera : MonoBehaviour
     public class MouseOrTouch
     {
         public Vector2 pos, lastPos, delta, totalDelta;
-        public GameObject current, pressed, dragged;
-        public bool dragStarted;
+        public GameObject current;
     }
 
     /// <summary>The touch of the event being handled; whoever sends drag messages fills it in.</summary>
     public static MouseOrTouch currentTouch = new MouseOrTouch();
-    public static int currentTouchID = -1;
 
     /// <summary>
     /// The camera of the first UICamera. A scene here has none, so one is made on first use: an

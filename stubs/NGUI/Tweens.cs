@@ -27,8 +27,6 @@ public abstract class UITweener : MonoBehaviour
     [NonSerialized] bool mStarted;
     [NonSerialized] float mStartTime;
 
-    /// <summary>How far along, 0 (from) to 1 (to).</summary>
-    public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); } }
     float amountPerDelta { get { return (duration > 0 ? 1f / duration : 1000f) * mDirection; } }
 
     void Update()
@@ -87,7 +85,6 @@ public abstract class UITweener : MonoBehaviour
         enabled = true;
     }
     public void PlayForward() { Play(true); }
-    public void PlayReverse() { Play(false); }
 
     /// <summary>Back to the start of its direction (from, or to when reversed), the delay to come again.</summary>
     public void ResetToBeginning()

@@ -36,7 +36,6 @@ namespace Sfs2X.Core
         public const string LOGOUT = "logout";
         public const string EXTENSION_RESPONSE = "extensionResponse";
         public const string ROOM_JOIN = "roomJoin";
-        public const string ROOM_JOIN_ERROR = "roomJoinError";
         public const string UDP_INIT = "udpInit";
         public const string PING_PONG = "pingPong";
 

@@ -20,7 +20,6 @@ namespace Sfs2X.Entities
         /// <summary>Player slot in the current game room (0 when not a player).</summary>
         public int PlayerId { get; set; }
 
-        public bool IsPlayer { get { return PlayerId > 0; } }
 
         public override string ToString() { return "[User: " + Name + ", Id: " + Id + ", PlayerId: " + PlayerId + "]"; }
     }

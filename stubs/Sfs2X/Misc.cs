@@ -7,8 +7,6 @@ namespace Sfs2X.Util
     public static class ClientDisconnectionReason
     {
         public const string IDLE = "idle";
-        public const string KICK = "kick";
-        public const string BAN = "ban";
         public const string MANUAL = "manual";
         public const string UNKNOWN = "unknown";
     }

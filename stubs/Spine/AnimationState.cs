@@ -85,7 +85,6 @@ namespace Spine
 
         public AnimationStateData Data { get; private set; }
         public float TimeScale { get; set; } = 1f;
-        public ExposedList<TrackEntry> Tracks { get { return tracks; } }
 
         public event TrackEntryDelegate Start, End, Complete;
         public event TrackEntryEventDelegate Event;

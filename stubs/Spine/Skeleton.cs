@@ -165,7 +165,6 @@ namespace Spine
     public class SkeletonData
     {
         public string Name;
-        public float Width, Height;
         public readonly ExposedList<BoneData> Bones = new ExposedList<BoneData>();
         public readonly ExposedList<SlotData> Slots = new ExposedList<SlotData>();
         public readonly ExposedList<Skin> Skins = new ExposedList<Skin>();
@@ -182,7 +181,6 @@ namespace Spine
 
         public BoneData FindBone(string name) { return Find(Bones, name, b => b.Name); }
         public int FindBoneIndex(string name) { BoneData b = FindBone(name); return b == null ? -1 : b.Index; }
-        public EventData FindEvent(string name) { return Find(Events, name, e => e.Name); }
 
         // Placeholders: a name asked for is taken to be in the data.
         public SlotData FindSlot(string name)
@@ -310,7 +308,6 @@ namespace Spine
         public float Time { get; set; }
         public bool FlipX { get; set; }
         public bool FlipY { get; set; }
-        public Bone RootBone { get { return Bones.Count == 0 ? null : Bones.Items[0]; } }
 
         Slot AddSlot(SlotData d)
         {
@@ -359,7 +356,6 @@ namespace Spine
         public void SetSkin(string skinName) { SetSkin(Data.FindSkin(skinName)); }
         public void SetSkin(Skin newSkin) { Skin = newSkin; }
 
-        public void SetAttachment(string slotName, string attachmentName) { FindSlot(slotName).AttachmentName = attachmentName; }
 
         public Color GetColor() { return new Color(R, G, B, A); }
         public void SetColor(Color c) { R = c.r; G = c.g; B = c.b; A = c.a; }
@@ -367,17 +363,10 @@ namespace Spine
         public override string ToString() { return Data.Name ?? base.ToString(); }
     }
 
-    public enum Format { Alpha, Intensity, LuminanceAlpha, RGB565, RGBA4444, RGB888, RGBA8888 }
-    public enum TextureFilter { Nearest, Linear, MipMap, MipMapNearestNearest, MipMapLinearNearest, MipMapNearestLinear, MipMapLinearLinear }
-
-    /// <summary>One texture page of an atlas; a TextureLoader fills rendererObject, width and height.</summary>
+    /// <summary>One texture page of an atlas; a TextureLoader fills width and height.</summary>
     public class AtlasPage
     {
         public string name;
-        public Format format = Format.RGBA8888;
-        public TextureFilter minFilter = TextureFilter.Linear, magFilter = TextureFilter.Linear;
-        public TextureWrap uWrap = TextureWrap.ClampToEdge, vWrap = TextureWrap.ClampToEdge;
-        public object rendererObject;
         public int width, height;
         public override string ToString() { return name; }
     }

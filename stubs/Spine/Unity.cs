@@ -194,14 +194,12 @@ namespace Spine.Unity
 
 namespace Spine.Unity.MeshGeneration
 {
-    /// <summary>The slots [startSlot, endSlot) drawn with one material.</summary>
+    /// <summary>Slots drawn with one material.</summary>
     public class SubmeshInstruction
     {
         public Skeleton skeleton;
-        public int startSlot, endSlot;
         public Material material;
-        public int triangleCount, vertexCount, firstVertexIndex;
-        public bool forceSeparate;
+        public int triangleCount, vertexCount;
     }
 
     /// <summary>The submeshes of a whole skeleton mesh.</summary>
@@ -216,12 +214,6 @@ namespace Spine.Unity.MeshGeneration
             submeshInstructions.Clear();
             slots.Clear();
             vertexCount = 0;
-        }
-        public Material[] GetMaterials()
-        {
-            var m = new Material[submeshInstructions.Count];
-            for (int i = 0; i < m.Length; i++) m[i] = submeshInstructions.Items[i].material;
-            return m;
         }
     }
 

@@ -58,7 +58,6 @@ namespace UnityEngine
         public static Object Load(string path) { return AssetStore.Load(path, typeof(Object)); }
         public static Object Load(string path, Type type) { return AssetStore.Load(path, type); }
         public static T Load<T>(string path) where T : Object { return (T)AssetStore.Load(path, typeof(T)); }
-        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
     }
 
     /// <summary>A content pack by name; its assets come from the AssetStore, its scenes by name.</summary>
@@ -71,7 +70,6 @@ namespace UnityEngine
             loaded.Add(b);
             return b;
         }
-        public static AssetBundle[] GetAllLoadedAssetBundles() { return loaded.ToArray(); }
         public Object LoadAsset(string name) { return AssetStore.Load(name, typeof(Object)); }
         public Object LoadAsset(string name, Type type) { return AssetStore.Load(name, type); }
         public T LoadAsset<T>(string name) where T : Object { return (T)AssetStore.Load(name, typeof(T)); }
@@ -192,8 +190,6 @@ namespace UnityEngine
             }
         }
         public float orthographicSize { get; set; } = 5f;
-        public bool orthographic { get; set; } = true;
-        public float aspect { get { return (float)Screen.width / Screen.height; } }
 
         /// <summary>An orthographic camera: the screen maps onto 2 * orthographicSize world units high around the camera.</summary>
         public Vector3 ScreenToWorldPoint(Vector3 p)
@@ -309,7 +305,6 @@ namespace UnityEngine
         public void ResetTrigger(string name) { parameterValues.Remove(name); }
         public void SetBool(string name, bool v) { parameterValues[name] = v; }
         public bool GetBool(string name) { object v; return parameterValues.TryGetValue(name, out v) && (bool)v; }
-        public void SetInteger(string name, int v) { parameterValues[name] = v; }
         public void SetFloat(string name, float v) { parameterValues[name] = v; }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
         {

@@ -33,7 +33,6 @@ namespace UnityEngine
         /// <summary>Runs every frame after Update, for the libraries that move values over frames.</summary>
         public static void AddTicker(Action tick) { tickers.Add(tick); }
 
-        public static int FrameCount { get { return Time.frameCount; } }
 
         /// <summary>Runs one frame of deltaTime seconds of game time (scaled by Time.timeScale).</summary>
         public static void Frame(float deltaTime = 1f / 60f)

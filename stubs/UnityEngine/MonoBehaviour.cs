@@ -10,7 +10,6 @@ namespace UnityEngine
         internal bool awoken, started, onEnableCalled;
         internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 
-        public bool useGUILayout { get; set; }
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -37,13 +36,11 @@ namespace UnityEngine
         public void StopAllCoroutines() { foreach (Coroutine co in coroutines.ToArray()) co.Stop(); }
 
         public void Invoke(string methodName, float time) { FrameLoop.AddInvoke(this, methodName, time, -1); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { FrameLoop.AddInvoke(this, methodName, time, repeatRate); }
         public void CancelInvoke() { FrameLoop.CancelInvoke(this, null); }
         public void CancelInvoke(string methodName) { FrameLoop.CancelInvoke(this, methodName); }
         public bool IsInvoking() { return FrameLoop.IsInvoking(this, null); }
         public bool IsInvoking(string methodName) { return FrameLoop.IsInvoking(this, methodName); }
 
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class YieldInstruction { }
@@ -90,7 +87,6 @@ namespace UnityEngine
     {
         public bool isDone { get; internal set; }
         public float progress { get { return isDone ? 1 : 0; } }
-        public bool allowSceneActivation { get; set; } = true;
     }
 
     /// <summary>

@@ -15,10 +15,8 @@ namespace UnityEngine
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float timeScale { get; set; } = 1f;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
         public static int frameCount { get; private set; }
         public static float realtimeSinceStartup { get { return (float)clock.Elapsed.TotalSeconds; } }
-        public static float timeSinceLevelLoad { get { return time - levelLoadedAt; } }
         static float levelLoadedAt;
 
         internal static void Advance(float dt)
@@ -41,7 +39,6 @@ namespace UnityEngine
         public static TextWriter Output = Console.Out;
         /// <summary>Called with each line and its type.</summary>
         public static event Action<string, LogType> Logged;
-        public static bool isDebugBuild { get { return true; } }
 
         static void Write(LogType type, object message)
         {
@@ -51,22 +48,16 @@ namespace UnityEngine
         }
         public static void Log(object message) { Write(LogType.Log, message); }
         public static void Log(object message, Object context) { Write(LogType.Log, message); }
-        public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
         public static void LogWarning(object message) { Write(LogType.Warning, message); }
         public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }
-        public static void LogWarningFormat(string format, params object[] args) { Write(LogType.Warning, string.Format(format, args)); }
         public static void LogError(object message) { Write(LogType.Error, message); }
         public static void LogError(object message, Object context) { Write(LogType.Error, message); }
-        public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
         public static void LogException(Exception e) { Write(LogType.Exception, e); }
         public static void Assert(bool condition, object message = null) { if (!condition) Write(LogType.Assert, message ?? "Assertion failed"); }
-        public static void DrawLine(Vector3 a, Vector3 b, Color c = default(Color), float duration = 0) { }
-        public static void DrawRay(Vector3 a, Vector3 d, Color c = default(Color), float duration = 0) { }
     }
 
     public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-    public enum SystemLanguage { English = 10, Vietnamese = 39, Unknown = 42 }
 
     public static class Application
     {
@@ -74,13 +65,7 @@ namespace UnityEngine
         /// <summary>The game runs as its Android build does.</summary>
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
         public static string version { get; set; } = "1.0.0";
-        public static string productName { get { return "TowerDefence"; } }
-        public static bool isEditor { get { return false; } }
-        public static bool isMobilePlatform { get { return true; } }
         public static bool isPlaying { get { return true; } }
-        public static int targetFrameRate { get; set; } = 60;
-        public static bool runInBackground { get; set; }
-        public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         /// <summary>The folder of the shipped assets (Assets/, next to the game's library).</summary>
         public static string dataPath { get { return Path.Combine(AppContext.BaseDirectory, "Assets"); } }
@@ -98,7 +83,6 @@ namespace UnityEngine
             }
             set { persistent = value; PlayerPrefs.Reload(); }
         }
-        public static string temporaryCachePath { get { return Path.GetTempPath(); } }
         /// <summary>The last address the game asked to open (no browser here).</summary>
         public static string LastOpenedURL { get; private set; }
         public static void OpenURL(string url) { LastOpenedURL = url; Debug.Log("OpenURL " + url); }
@@ -111,14 +95,11 @@ namespace UnityEngine
         public static int width { get; set; } = 1280;
         public static int height { get; set; } = 720;
         public static int sleepTimeout { get; set; }
-        public static bool fullScreen { get; set; } = true;
-        public static float dpi { get { return 160; } }
     }
 
     public static class SleepTimeout
     {
         public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
 
     public static class SystemInfo
@@ -133,8 +114,6 @@ namespace UnityEngine
                 return id;
             }
         }
-        public static string deviceModel { get { return "Host"; } }
-        public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
     }
 
     public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, Mouse0 = 323 }
@@ -144,7 +123,6 @@ namespace UnityEngine
     {
         public Vector2 position, deltaPosition;
         public TouchPhase phase;
-        public int fingerId;
     }
 
     /// <summary>No keyboard, mouse or touch here: the host clicks by sending the click message.</summary>
@@ -152,13 +130,9 @@ namespace UnityEngine
     {
         public static Vector3 mousePosition { get; set; }
         public static int touchCount { get { return 0; } }
-        public static bool anyKeyDown { get { return false; } }
         public static bool GetKeyDown(KeyCode key) { return false; }
-        public static bool GetKey(KeyCode key) { return false; }
-        public static bool GetKeyUp(KeyCode key) { return false; }
         public static bool GetMouseButton(int button) { return false; }
         public static bool GetMouseButtonDown(int button) { return false; }
-        public static bool GetMouseButtonUp(int button) { return false; }
         public static float GetAxis(string axis) { return 0; }
         public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
     }
@@ -196,9 +170,6 @@ namespace UnityEngine
         public static int GetInt(string key, int def = 0) { return Get(key, def); }
         public static float GetFloat(string key, float def = 0) { return Get(key, def); }
         public static string GetString(string key, string def = "") { return Get(key, def); }
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
         public static void Save() { System.IO.File.WriteAllText(File, JsonConvert.SerializeObject(Values)); }
     }
 
@@ -211,7 +182,6 @@ namespace UnityEngine
         public static string ToJson(object obj, bool pretty) { return JsonConvert.SerializeObject(obj, pretty ? Formatting.Indented : Formatting.None, settings); }
         public static T FromJson<T>(string json) { return JsonConvert.DeserializeObject<T>(json, settings); }
         public static object FromJson(string json, Type type) { return JsonConvert.DeserializeObject(json, type, settings); }
-        public static void FromJsonOverwrite(string json, object target) { JsonConvert.PopulateObject(json, target, settings); }
 
         sealed class FieldsOnly : Newtonsoft.Json.Serialization.DefaultContractResolver
         {

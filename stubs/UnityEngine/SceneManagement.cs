@@ -8,7 +8,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public bool isLoaded { get { return name != null; } }
         /// <summary>The root objects of the scene, without those kept across loads.</summary>
         public GameObject[] GetRootGameObjects()
         {
@@ -27,14 +26,6 @@ namespace UnityEngine.SceneManagement
         /// <summary>Loads at the start of the next frame, as the engine does.</summary>
         public static void LoadScene(string sceneName) { FrameLoop.pendingScene = sceneName; }
         public static void LoadScene(string sceneName, LoadSceneMode mode) { LoadScene(sceneName); }
-        public static AsyncOperation LoadSceneAsync(string sceneName)
-        {
-            LoadScene(sceneName);
-            var op = new AsyncOperation();
-            FrameLoop.SceneLoaded += Done;
-            void Done(string s) { op.isDone = true; FrameLoop.SceneLoaded -= Done; }
-            return op;
-        }
 
         internal static void Clear() { active = default(Scene); }
 
