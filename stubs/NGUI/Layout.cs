@@ -4,6 +4,19 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
+static class Layout
+{
+    /// <summary>The children that take a cell, in layout order.</summary>
+    internal static List<Transform> Children(Transform parent, bool hideInactive, bool alphabetic)
+    {
+        var list = new List<Transform>();
+        foreach (Transform t in parent)
+            if (!hideInactive || t.gameObject.activeSelf) list.Add(t);
+        if (alphabetic) list = list.OrderBy(t => t.name, StringComparer.Ordinal).ToList();
+        return list;
+    }
+}
+
 public class UIGrid : MonoBehaviour
 {
     public enum Arrangement { Horizontal, Vertical }
@@ -19,21 +32,11 @@ public class UIGrid : MonoBehaviour
     /// <summary>Set it to lay the children out in the next Update.</summary>
     public bool repositionNow;
 
-    /// <summary>The children that take a cell, in layout order.</summary>
-    public List<Transform> GetChildList()
-    {
-        var list = new List<Transform>();
-        foreach (Transform t in transform)
-            if (!hideInactive || t.gameObject.activeSelf) list.Add(t);
-        if (sorting == Sorting.Alphabetic) list = list.OrderBy(t => t.name, StringComparer.Ordinal).ToList();
-        return list;
-    }
-
     /// <summary>Puts the i-th child in cell i, from the origin rightwards (then downwards) or downwards (then rightwards).</summary>
     public void Reposition()
     {
         repositionNow = false;
-        List<Transform> list = GetChildList();
+        List<Transform> list = Layout.Children(transform, hideInactive, sorting == Sorting.Alphabetic);
         for (int i = 0; i < list.Count; i++)
         {
             int line = maxPerLine > 0 ? i / maxPerLine : 0;
@@ -65,15 +68,6 @@ public class UITable : MonoBehaviour
     /// <summary>Set it to lay the children out in the next Update.</summary>
     public bool repositionNow;
 
-    public List<Transform> GetChildList()
-    {
-        var list = new List<Transform>();
-        foreach (Transform t in transform)
-            if (!hideInactive || t.gameObject.activeSelf) list.Add(t);
-        if (sorting == Sorting.Alphabetic) list = list.OrderBy(t => t.name, StringComparer.Ordinal).ToList();
-        return list;
-    }
-
     /// <summary>
     /// Lays the children out in rows of `columns`, each sized by the widgets under it: a column is as
     /// wide as its widest child, a row as high as its highest one.
@@ -81,7 +75,7 @@ public class UITable : MonoBehaviour
     public void Reposition()
     {
         repositionNow = false;
-        List<Transform> list = GetChildList();
+        List<Transform> list = Layout.Children(transform, hideInactive, sorting == Sorting.Alphabetic);
         if (list.Count == 0) return;
         int cols = columns > 0 ? columns : list.Count;
         int rows = (list.Count + cols - 1) / cols;

@@ -90,6 +90,15 @@ public class PvpAndSocialTests
         return data;
     }
 
+    /// <summary>The rival challenges tester; the notification shows with its accept button wired.</summary>
+    static ChallengeNotification ChallengedBy(GameWorld world, OtherPlayer rival)
+    {
+        rival.Send(SFCommand.JOIN_ROOM_TYPE_BY_INVITE, Named(ParamId.inviteename, "tester"));
+        ChallengeNotification note = DontDestroy.Instance.challengeNotification;
+        Assert.True(world.RunUntil(() => note.acceptBtn.onClick.Count > 0));
+        return note;
+    }
+
     [Fact]
     public void ARoomOfTheListIsPlayedOnTheMatchServerToTheEndDialog()
     {
@@ -281,9 +290,7 @@ public class PvpAndSocialTests
             LogIn(world, "tester");
             using (OtherPlayer rival = Online(world, "rival"))
             {
-                rival.Send(SFCommand.JOIN_ROOM_TYPE_BY_INVITE, Named(ParamId.inviteename, "tester"));
-                ChallengeNotification note = DontDestroy.Instance.challengeNotification;
-                Assert.True(world.RunUntil(() => note.acceptBtn.onClick.Count > 0));
+                ChallengeNotification note = ChallengedBy(world, rival);
                 Assert.True(note.gameObject.activeSelf && note.acceptBtn.gameObject.activeSelf);
                 world.Click("acceptBtn");
                 // Both go to the match address; the one challenged takes the fee and time of the game-waiting data.
@@ -308,9 +315,7 @@ public class PvpAndSocialTests
             LogIn(world, "tester");
             using (OtherPlayer rival = Online(world, "rival"))
             {
-                rival.Send(SFCommand.JOIN_ROOM_TYPE_BY_INVITE, Named(ParamId.inviteename, "tester"));
-                ChallengeNotification note = DontDestroy.Instance.challengeNotification;
-                Assert.True(world.RunUntil(() => note.acceptBtn.onClick.Count > 0));
+                ChallengeNotification note = ChallengedBy(world, rival);
                 world.Click("closeBtn");
                 Assert.True(world.RunUntil(() => !note.gameObject.activeSelf));
                 world.Frames(60);
