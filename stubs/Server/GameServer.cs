@@ -101,9 +101,13 @@ namespace Servers
             while (!stopped)
             {
                 TcpClient tcp;
-                try { tcp = port.AcceptTcpClient(); }
+                Session s;
+                try
+                {
+                    tcp = port.AcceptTcpClient();
+                    s = new Session { tcp = tcp, writer = new StreamWriter(tcp.GetStream(), new UTF8Encoding(false)) };
+                }
                 catch (Exception) { return; }
-                var s = new Session { tcp = tcp, writer = new StreamWriter(tcp.GetStream(), new UTF8Encoding(false)) };
                 lock (sessions) sessions.Add(s);
                 new Thread(() => Read(s)) { IsBackground = true }.Start();
             }
