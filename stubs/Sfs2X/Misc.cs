@@ -1,6 +1,4 @@
-// Stand-in for the game-server client library (Sfs2X): small types of the util, logging, variables and exceptions namespaces.
-using System;
-
+// Stand-in for the game-server client library (Sfs2X): the disconnection reasons of its util namespace, and the namespaces imported without a type used.
 namespace Sfs2X.Util
 {
     /// <summary>Values of Params["reason"] in a CONNECTION_LOST event.</summary>
@@ -12,40 +10,7 @@ namespace Sfs2X.Util
     }
 }
 
-namespace Sfs2X.Logging
-{
-    public enum LogLevel
-    {
-        DEBUG = 100,
-        INFO = 200,
-        WARN = 300,
-        ERROR = 400
-    }
-}
-
-namespace Sfs2X.Entities.Variables
-{
-    /// <summary>A named value attached to a user.</summary>
-    public class SFSUserVariable
-    {
-        public SFSUserVariable(string name, object val)
-        {
-            Name = name;
-            Value = val;
-        }
-
-        public string Name { get; private set; }
-        public object Value { get; private set; }
-        public bool IsNull() { return Value == null; }
-    }
-}
-
-namespace Sfs2X.Exceptions
-{
-    /// <summary>Error raised by the client library, e.g. for a malformed server line.</summary>
-    public class SFSError : Exception
-    {
-        public SFSError(string message) : base(message) { }
-        public SFSError(string message, Exception inner) : base(message, inner) { }
-    }
-}
+// Namespaces that the game imports without using a type of them.
+namespace Sfs2X.Logging { }
+namespace Sfs2X.Entities.Variables { }
+namespace Sfs2X.Exceptions { }

@@ -84,16 +84,13 @@ namespace Spine.Unity
         {
             if (skeletonRef != null) skeletonRef.SetToSetupPose();
         }
-
-        /// <summary>Would build the mesh; there is no rendering here.</summary>
-        public virtual void LateUpdate() { }
     }
 
     /// <summary>
     /// Plays animations through its AnimationState: setting AnimationName plays that animation on track
     /// 0 (looping if loop is set). Update moves the skeleton and the state by Time.deltaTime * timeScale.
     /// </summary>
-    public class SkeletonAnimation : SkeletonRenderer, ISkeletonAnimation
+    public class SkeletonAnimation : SkeletonRenderer
     {
         public float timeScale = 1f;
         public bool loop;
@@ -103,10 +100,6 @@ namespace Spine.Unity
 
         public AnimationState state { get { Initialize(false); return stateRef; } }
         public AnimationState AnimationState { get { return state; } }
-
-        public event UpdateBonesDelegate UpdateLocal;
-        public event UpdateBonesDelegate UpdateWorld;
-        public event UpdateBonesDelegate UpdateComplete;
 
         /// <summary>The animation on track 0; setting it to what already plays there does nothing, to null or "" clears the track.</summary>
         public string AnimationName
@@ -158,36 +151,18 @@ namespace Spine.Unity
             skeleton.Update(deltaTime);
             stateRef.Update(deltaTime);
             stateRef.Apply(skeleton);
-            if (UpdateLocal != null) UpdateLocal(this);
             skeleton.UpdateWorldTransform();
-            if (UpdateWorld != null)
-            {
-                UpdateWorld(this);
-                skeleton.UpdateWorldTransform();
-            }
-            if (UpdateComplete != null) UpdateComplete(this);
         }
     }
 
     /// <summary>A skeleton posed by the engine's Animator on the same object; here it only keeps its skeleton time moving.</summary>
-    public class SkeletonAnimator : SkeletonRenderer, ISkeletonAnimation
+    public class SkeletonAnimator : SkeletonRenderer
     {
-        public event UpdateBonesDelegate UpdateLocal;
-        public event UpdateBonesDelegate UpdateWorld;
-        public event UpdateBonesDelegate UpdateComplete;
-
         void Update()
         {
             if (!valid) return;
             skeleton.Update(Time.deltaTime);
-            if (UpdateLocal != null) UpdateLocal(this);
             skeleton.UpdateWorldTransform();
-            if (UpdateWorld != null)
-            {
-                UpdateWorld(this);
-                skeleton.UpdateWorldTransform();
-            }
-            if (UpdateComplete != null) UpdateComplete(this);
         }
     }
 }
