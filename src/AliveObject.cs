@@ -43,6 +43,8 @@ public class AliveObject : MonoBehaviour {
     protected Dictionary<int, bool> _effectState;
     private bool _isFollowingPath = false;
     protected bool IsFreeze;
+    private Sequence _frozenSequence;
+    private Sequence _stunSequence;
     /// <summary>
     /// Reads false until a path has been set, even after being set to true.
     /// </summary>
@@ -239,9 +241,11 @@ public class AliveObject : MonoBehaviour {
             if (!_effectState[key]) {
                 removeEffectState.Add(key);
             }
-            // Called for every id, so an id missing from this update gets one off call before it
-            // is removed.
-            ProcessAffect(key, _effectState[key]);
+            // Called for every id except a doom that was already shown, so an id missing from this
+            // update gets one off call before it is removed.
+            if (key != (int)AffectConst.AFFECT_NAME.AFFECT_ELDRITCH_DOOM || !_effectState[key] || !keys.Contains(key)) {
+                ProcessAffect(key, _effectState[key]);
+            }
         }
 
         foreach (var effect in removeEffectState) {
@@ -283,6 +287,8 @@ public class AliveObject : MonoBehaviour {
             case AffectConst.AFFECT_NAME.AFFECT_INVISIBLE: {
                     if (isActive) {
                         Invisible(true);
+                    } else {
+                        Invisible(false);
                     }
                     break;
                 }
@@ -369,11 +375,11 @@ public class AliveObject : MonoBehaviour {
     /// Removes silence and weakness visuals whose affect ids are absent from the given list.
     /// </summary>
     public void DisableAffect(ISFSArray listAffect) {
-        if (!listAffect.Contains(AffectConst.AFFECT_NAME.AFFECT_SILENT) && CheckAffectExist(ResourceManager.SILENCE)) {
+        if (!listAffect.Contains((int)AffectConst.AFFECT_NAME.AFFECT_SILENT) && CheckAffectExist(ResourceManager.SILENCE)) {
             RemoveAffect(ResourceManager.SILENCE);
         }
 
-        if (!listAffect.Contains(AffectConst.AFFECT_NAME.AFFECT_WEAKNESS_TOTEM) && CheckAffectExist(ResourceManager.TOTEM_WEAKNESS_AFFECT)) {
+        if (!listAffect.Contains((int)AffectConst.AFFECT_NAME.AFFECT_WEAKNESS_TOTEM) && CheckAffectExist(ResourceManager.TOTEM_WEAKNESS_AFFECT)) {
             RemoveAffect(ResourceManager.TOTEM_WEAKNESS_AFFECT);
         }
     }
@@ -503,7 +509,8 @@ public class AliveObject : MonoBehaviour {
 
 		AddEffect(ResourceManager.STUN, timeEffect, transform.position + Vector3.up * 0.4f);
         StopMove();
-        DOTween.Sequence().AppendInterval(timeEffect).AppendCallback(() => {
+        if (_stunSequence != null) _stunSequence.Kill();
+        _stunSequence = DOTween.Sequence().AppendInterval(timeEffect).AppendCallback(() => {
 			IsFreeze = false;
 		});
     }
@@ -541,7 +548,8 @@ public class AliveObject : MonoBehaviour {
 		// Duration 0 restores white, yet the callback below still runs after a zero interval.
 		SetColor(duration > 0 ? Color.blue : Color.white);
 		IsFreeze = true;
-		DOTween.Sequence().AppendInterval(duration).AppendCallback(() => {
+		if (_frozenSequence != null) _frozenSequence.Kill();
+		_frozenSequence = DOTween.Sequence().AppendInterval(duration).AppendCallback(() => {
             SetColor(Color.white);
             IsFreeze = false;
         });
