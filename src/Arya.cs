@@ -36,9 +36,9 @@ public class Arya : BaseHero
                         {
                             foreach (int targetId in bulletData.Skills[i].Targets)
                             {
-                                // No null check here, unlike the other target loops: an id with no
-                                // live object throws and skips the remaining targets and skills.
-                                CampaignScene.Instance.GetAliveObject(targetId).IsShadow = true;
+                                // As in the other target loops, an id with no live object is skipped.
+                                targetObj = CampaignScene.Instance.GetAliveObject(targetId);
+                                if (targetObj != null) targetObj.IsShadow = true;
                             }
                         }
                         break;
