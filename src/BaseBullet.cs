@@ -70,6 +70,9 @@ public abstract class BaseBullet : MonoBehaviour {
     /// Brings a reused bullet back to the launcher's position, full opacity and its default sprite.
     /// </summary>
     protected virtual void ResetBullet() {
+        if (disableBulletCoroutine != null) {
+            StopCoroutine(disableBulletCoroutine);
+        }
         disableBulletCoroutine = null;
         _counter = 0;
         _targetTime = 0;
