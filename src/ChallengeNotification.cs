@@ -18,6 +18,7 @@ public class ChallengeNotification : MonoBehaviour
     public UIButton acceptBtn;
     public UIButton closeBtn;
     private float countTime;
+    private Sequence hideSequence;
 
     private void Start()
     {
@@ -41,8 +42,8 @@ public class ChallengeNotification : MonoBehaviour
             mainMessage.text = string.Format(Localization.Get("UI.WaitingAccepter"), username);
             acceptBtn.gameObject.SetActive(true);
             var tempUsername = username;
-            // Each SetData call adds one more accept handler to the same button.
-            EventDelegate.Add(acceptBtn.onClick, () =>
+            // Each SetData call replaces the accept handler on the button.
+            EventDelegate.Set(acceptBtn.onClick, () =>
             {
                 MyNetworkHandler.Instance.AcceptChallenge(tempUsername);
                 Hide();
@@ -53,7 +54,8 @@ public class ChallengeNotification : MonoBehaviour
             mainMessage.text = string.Format(Localization.Get("UI.WaitingInviter"), username);
         }
 
-        DOTween.Sequence().AppendInterval(TIME_DELAY).AppendCallback(Hide);
+        if (hideSequence != null) hideSequence.Kill();
+        hideSequence = DOTween.Sequence().AppendInterval(TIME_DELAY).AppendCallback(Hide);
         Show();
         countTime = 10f;
     }
