@@ -19,6 +19,10 @@ public class ClassSelectScene : BaseScene
         {
             OnSelectClass(0);
         });
+        EventDelegate.Add(BeastBtn.onClick, () => 
+        {
+            OnSelectClass(1);
+        });
         SetAttribute(0, 1, 2, 3, 4);
         SetAttribute(1, 2, 4, 6, 8);
     }
