@@ -242,7 +242,7 @@ public class EndgameDialog : BaseDialog
         // Lives are shown only to the defender.
         pvpLivesLbl.gameObject.SetActive(!isAttacker);
         livesContent.gameObject.SetActive(!isAttacker);
-        livesLbl.text = "Lives: " + hpRemain + "/" + maxHp;
+        livesContent.text = hpRemain + "/" + maxHp;
         // Positive values get an explicit plus sign and green text. Zero or negative values are
         // red, and negatives already carry their own minus sign.
         gemContent.text = (gem > 0 ? "+" : string.Empty) + gem.ToString();
