@@ -93,14 +93,14 @@ public static class FBGraph
     /// </summary>
     private static void CacheFriends(List<object> newFriends)
     {
-        // The new list is built before the shared one is cleared, so a missing "name" or "id" key
-        // throws and leaves the previous list in place.
+        // The new list is built before the shared one is cleared, so a missing "id" key, or neither
+        // "name" nor "first_name", throws and leaves the previous list in place.
         List<FBFriend> totalFriendsList = new List<FBFriend>();
         for (int i = 0; i < newFriends.Count; i++)
         {
             var dict = newFriends[i] as Dictionary<string, object>;
             FBFriend tempFriend = new FBFriend();
-            tempFriend.UserName = dict["name"] as string;
+            tempFriend.UserName = (dict.ContainsKey("name") ? dict["name"] : dict["first_name"]) as string;
             tempFriend.FBId = dict["id"] as string;
             totalFriendsList.Add(tempFriend);
         }
