@@ -34,15 +34,15 @@ public class FriendItem : MonoBehaviour
 		onlineStatus.gameObject.SetActive(friendData.state == FriendInfoData.STATE_IN_RELATIONSHIP);
 		onlineStatus.isEnabled = friendData.isOnline;
 
-		// EventDelegate.Add is called on every SetData, so reusing this row means more handlers
-		// get added to the same buttons.
-		EventDelegate.Add(acceptBtn.onClick, delegate {
+		// EventDelegate.Set is called on every SetData, so reusing this row replaces the handlers
+		// on the same buttons.
+		EventDelegate.Set(acceptBtn.onClick, delegate {
 			MyNetworkHandler.Instance.FriendAccept(friendData.userId, friendData.username);
 		});
-		EventDelegate.Add(declineBtn.onClick, delegate {
+		EventDelegate.Set(declineBtn.onClick, delegate {
             MyNetworkHandler.Instance.RemoveFriend(friendData.userId, friendData.username);
         });
-		EventDelegate.Add(cancelBtn.onClick, delegate {
+		EventDelegate.Set(cancelBtn.onClick, delegate {
 			MyNetworkHandler.Instance.RemoveFriend(friendData.userId, friendData.username);
         });
 
