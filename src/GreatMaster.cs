@@ -74,8 +74,9 @@ public class GreatMaster : BaseSoldier
         {
             var checkPoint = EffectPool.Instance.GetEffect(ResourceManager.ARCANE_STORM_DECAL);
             checkPoint.transform.position = bulletData.targetPos;
+            var decalScale = checkPoint.transform.localScale;
             checkPoint.transform.DOScale(1.1f, 0.5f).SetLoops(-1, LoopType.Yoyo);
-            DOTween.Sequence().AppendInterval(skillDuration).AppendCallback(() => { checkPoint.GetComponent<SpriteRenderer>().DOFade(0.0f, 0.5f).OnComplete(() => { checkPoint.SetActive(false); }); });
+            DOTween.Sequence().AppendInterval(skillDuration).AppendCallback(() => { checkPoint.GetComponent<SpriteRenderer>().DOFade(0.0f, 0.5f).OnComplete(() => { checkPoint.transform.DOKill(); checkPoint.transform.localScale = decalScale; checkPoint.SetActive(false); }); });
         }
 
         // Rounds up so a partial interval still gets a storm. For example, Duaration 0.5 and
