@@ -20,11 +20,12 @@ public class LoadingPanel : MonoBehaviour {
 
 	void OnFinishTween()
 	{
-		// Cleared after running so a later tween finish cannot fire it twice.
+		// Cleared before running so a later tween finish cannot fire it twice.
 		if(OnFinishAction != null)
 		{
-			OnFinishAction();
+			System.Action action = OnFinishAction;
 			OnFinishAction = null;
+			action();
 		}
 	}
 }
