@@ -253,9 +253,17 @@ public class LoginScene: BaseScene
         // The email is cached before the token request, so it stays saved even when no token comes
         // back.
         PlayerPrefs.SetString("Email", email);
-		string token = GetToken(email);
+		string token = null;
+		try {
+			token = GetToken(email);
+		} catch (Exception e) {
+			Debug.LogError("Can't get google token: " + e.Message);
+		}
 		if(!string.IsNullOrEmpty(token)) {
             Singleton<WebAPIConfig>.Instance.LoginWithGoogle(token);
+		} else {
+			DontDestroy.Instance.WatingPanel.gameObject.SetActive(false);
+			ShowLoginButtons();
 		}
 	}
 	void LoginByAccount () {
