@@ -195,9 +195,9 @@ public class MainScene : BaseScene
 								// Copies the index so each click handler keeps its own room. The
 								// loop variable itself would be shared.
 								int tempI = i;
-								// Handlers are added without removing old ones, so a reused item
-								// gains one more handler each time the panel is opened.
-								EventDelegate.Add(item.GetComponent<UIButton>().onClick, () =>
+								// The handler replaces any earlier one, so a reused item keeps
+								// a single handler bound to the current room.
+								EventDelegate.Set(item.GetComponent<UIButton>().onClick, () =>
 								{
 									// Both checks repeat on click: enough gems for the fee, and a
 									// PvP rank inside minRankJoin..maxRankJoin inclusive.
