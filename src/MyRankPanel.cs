@@ -41,11 +41,11 @@ public class MyRankPanel : MonoBehaviour
                 if (data.data.topRank[i].requireRankBattles > 0)
                 {
                     numFirstChild++;
-                    // Reuse check uses the overall index i, not the per-list count, so it can skip
-                    // existing children and add new ones.
-                    if (i < bestOf5Holder.transform.childCount)
+                    // Reuse check uses the per-list count, so existing children are reused in order
+                    // before new ones are added.
+                    if (numFirstChild - 1 < bestOf5Holder.transform.childCount)
                     {
-                        newItem = bestOf5Holder.transform.GetChild(i).gameObject;
+                        newItem = bestOf5Holder.transform.GetChild(numFirstChild - 1).gameObject;
                     }
                     else
                     {
@@ -56,9 +56,9 @@ public class MyRankPanel : MonoBehaviour
                 else
                 {
                     numSecondChild++;
-                    if (i < normalRankHolder.transform.childCount)
+                    if (numSecondChild - 1 < normalRankHolder.transform.childCount)
                     {
-                        newItem = normalRankHolder.transform.GetChild(i).gameObject;
+                        newItem = normalRankHolder.transform.GetChild(numSecondChild - 1).gameObject;
                     }
                     else
                     {
