@@ -86,10 +86,10 @@ public class Oracle:BaseHero
 					if (bulletData.Skills [i].Targets != null) {
 						foreach (int enemyId in bulletData.Skills [i].Targets) {
 							AliveObject targetObj = CampaignScene.Instance.GetAliveObject (enemyId);
-							if (targetObj != null && _targetBlocked != null) {
+							if (targetObj != null) {
 								BaseBullet clone = BulletPool.Instance.GetBullet (BaseBullet.Type.VOODOO);
 								clone.transform.position = GetBulletAppearPos ();
-								clone.FireTo (bulletData.Duaration, _targetBlocked.GetBulletReceivePos (), _targetBlocked);
+								clone.FireTo (bulletData.Duaration, targetObj.GetBulletReceivePos (), targetObj);
 							}
 						}
 					}
