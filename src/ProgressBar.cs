@@ -69,7 +69,9 @@ public class ProgressBar : MonoBehaviour
         }
         else if (_reachTargetAction != null)
         {
-            _reachTargetAction();
+            Action action = _reachTargetAction;
+            _reachTargetAction = null;
+            action();
         }
     }
 }
