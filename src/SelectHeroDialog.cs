@@ -350,11 +350,14 @@ public class SelectHeroDialog : BaseDialog
                     }
                 }
                 // GetSameHero skips the deleted hero, so selection moves to another avatar.
-                var sameHero = GetSameHero(mCurrentSelectedHero);
-                sameHero.value = true;
-                // Scrolls by the gap between the removed avatar and the new selection, keeping the
-                // new selection where the deleted one was.
-                HeroesHolder.transform.parent.GetComponent<UIScrollView>().MoveRelative(position - sameHero.transform.localPosition);
+                if (HeroesHolder.transform.childCount > 0)
+                {
+                    var sameHero = GetSameHero(mCurrentSelectedHero);
+                    sameHero.value = true;
+                    // Scrolls by the gap between the removed avatar and the new selection, keeping the
+                    // new selection where the deleted one was.
+                    HeroesHolder.transform.parent.GetComponent<UIScrollView>().MoveRelative(position - sameHero.transform.localPosition);
+                }
                 HeroesHolder.repositionNow = true;
                 HeroesHolder.transform.parent.GetComponent<UIScrollView>().RestrictWithinBounds(true);
                 // With fewer than 8 avatars the list is moved back to its start.
