@@ -204,12 +204,17 @@ public class SkillUtils
 
     /// <summary>
     /// Applies the curse after bulletData.Duaration, so it lands roughly when the flight would end.
-    /// It reads the target's transform right away, so the target has to exist when the skill is
-    /// cast.
+    /// It reads the target's transform right away, so nothing is applied when the target no longer
+    /// exists at cast time.
     /// </summary>
     static void SylyanCurse(BulletData bulletData)
     {
-        var targetObj = CampaignScene.Instance.GetAliveObject(bulletData.TargetId).transform;
+        var target = CampaignScene.Instance.GetAliveObject(bulletData.TargetId);
+        if (target == null)
+        {
+            return;
+        }
+        var targetObj = target.transform;
         Sequence seq = DOTween.Sequence();
         seq.AppendInterval(bulletData.Duaration).AppendCallback(() =>
         {
@@ -242,7 +247,12 @@ public class SkillUtils
         SoundManager.Instance.PlayOneShotSe(SoundConst.TOWER_ARCHER_SHOOT);
         // The target is looked up now, but Sleep is applied only after the flight time. No bullet
         // is used, so the delay stands in for the arrow reaching the target.
-        var targetObj = CampaignScene.Instance.GetAliveObject(bulletData.TargetId).transform;
+        var target = CampaignScene.Instance.GetAliveObject(bulletData.TargetId);
+        if (target == null)
+        {
+            return;
+        }
+        var targetObj = target.transform;
         Sequence seq2 = DOTween.Sequence();
         seq2.AppendInterval(bulletData.Duaration).AppendCallback(() =>
         {
