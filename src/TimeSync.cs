@@ -38,7 +38,7 @@ public class TimeSync
         var gameTime = data.GetFloat(ParamId.gameTime);
         // Half the measured round trip stands in for the one-way delay, which assumes both
         // directions take equally long.
-        float latency = (UnityEngine.Time.unscaledTime - timeSend) / 2;
+        float latency = (UnityEngine.Time.unscaledTime - timeSend) * 1000f / 2;
         Offset = gameTime - GetTimeClient() - latency;
         UpdateClientOffset(Offset);
     }
