@@ -17,10 +17,13 @@ public class TopPlayerPanel : MonoBehaviour
         {
             // Own rank entry is overwritten with local user data before display; ranking is
             // 1-based while SetData takes a 0-based index.
-            data.data.myRank.userId = ShareData.MyUserInfo.userId;
-            data.data.myRank.username = ShareData.Username;
-            data.data.myRank.elo = ShareData.MyUserInfo.elo;
-            myRankItem.SetData(data.data.myRank.ranking - 1, data.data.myRank);
+            if (data != null && data.data != null)
+            {
+                data.data.myRank.userId = ShareData.MyUserInfo.userId;
+                data.data.myRank.username = ShareData.Username;
+                data.data.myRank.elo = ShareData.MyUserInfo.elo;
+                myRankItem.SetData(data.data.myRank.ranking - 1, data.data.myRank);
+            }
 
             int numChild = 0;
             if (data != null && data.data != null)
