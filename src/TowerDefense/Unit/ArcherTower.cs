@@ -30,6 +30,7 @@ namespace TowerDefense.Unit
                     {
                         arrow = GetBullet(string.Empty);
                         SoundManager.Instance.PlayOneShotSe(SoundConst.TOWER_ARCHER_SHOOT);
+						if (arrow != null)
 						arrow.OnBulletFireComplete = () => {
 							SoundManager.Instance.PlayOneShotSe(SoundConst.TOWER_ARCHER_HIT);
 						};
