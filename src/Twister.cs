@@ -8,10 +8,13 @@ public class Twister : BaseSoldier {
 
     public override void Dead() {
         _animator.SetBool("dead", true);
+        _animator.Update(0f);
 
-        // The destroy waits for the length of the state on layer 0 at this moment, which may still
-        // be the state before "dead" takes effect.
-        DelayAction(_animator.GetCurrentAnimatorStateInfo(0).length, () => {
+        // The destroy waits for the length of the state on layer 0 that "dead" leads to.
+        AnimatorStateInfo deadState = _animator.IsInTransition(0)
+            ? _animator.GetNextAnimatorStateInfo(0)
+            : _animator.GetCurrentAnimatorStateInfo(0);
+        DelayAction(deadState.length, () => {
             CampaignScene.Instance.RemoveSoldierFromList(this);
             Destroy(gameObject);
         });

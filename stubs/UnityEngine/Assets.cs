@@ -310,6 +310,10 @@ namespace UnityEngine
         {
             return new AnimatorStateInfo { state = state, time = (Time.time - startedAt) * speed };
         }
+        /// <summary>States have no transitions here, so an update changes nothing and none is in progress.</summary>
+        public void Update(float deltaTime) { }
+        public bool IsInTransition(int layer) { return false; }
+        public AnimatorStateInfo GetNextAnimatorStateInfo(int layer) { return new AnimatorStateInfo(); }
     }
 
     public class ParticleSystem : Component
