@@ -108,13 +108,19 @@ public class WebAPIConfig : Singleton<WebAPIConfig> {
             if (serverResult["code"].AsInt == 1) {
                 string ipPort = (string) serverResult["data"]["server_ip"];
                 string[] breakString = ipPort.Split(':');
-                // Any other shape, such as a missing port or an IPv6 address with several colons,
-                // is ignored silently and leaves the waiting panel showing.
-                if (breakString.Length == 2) {
+                // Any other shape, such as a missing or non-numeric port or an IPv6 address with
+                // several colons, hides the waiting panel and brings back the login buttons.
+                int port;
+                if (breakString.Length == 2 && int.TryParse(breakString[1], out port)) {
                     NetworkConnector.Instance.DefaultHost = breakString[0];
-                    // int.Parse throws if the port part is not numeric.
-                    NetworkConnector.Instance.DefaultTcpPort = int.Parse(breakString[1]);
+                    NetworkConnector.Instance.DefaultTcpPort = port;
                     NetworkConnector.Instance.Connect();
+                }
+                else {
+                    Singleton<DontDestroy>.Instance.WatingPanel.gameObject.SetActive(false);
+                    if (LoginScene.Instance != null) {
+                        LoginScene.Instance.ShowLoginButtons();
+                    }
                 }
             }
             else {
@@ -127,12 +133,19 @@ public class WebAPIConfig : Singleton<WebAPIConfig> {
                 }
             }
 
-        }, null));
+        }, OnLoginRequestFailed));
+    }
+
+    private void OnLoginRequestFailed(string err) {
+        Singleton<DontDestroy>.Instance.WatingPanel.gameObject.SetActive(false);
+        Toast.Instance.ShowToast(err);
+        if (LoginScene.Instance != null) {
+            LoginScene.Instance.ShowLoginButtons();
+        }
     }
 
     /// <summary>
-    /// Shows the waiting panel but never hides it, because neither the success nor the failure path
-    /// turns it off.
+    /// Shows the waiting panel and hides it again when the request succeeds or fails.
     /// </summary>
     public void PushNotificationAPI (string deviceId) {
         Singleton<DontDestroy>.Instance.WatingPanel.gameObject.SetActive(true);
@@ -144,8 +157,11 @@ public class WebAPIConfig : Singleton<WebAPIConfig> {
         Debug.Log("Request url:" + url);
 
         StartCoroutine(SendRequestToWS(url, jsonData.ToJSON(), delegate (string jsonRespone) {
+            Singleton<DontDestroy>.Instance.WatingPanel.gameObject.SetActive(false);
             MyDebug.Log("update push notifi token: " + jsonRespone);
-        }, null));
+        }, delegate (string err) {
+            Singleton<DontDestroy>.Instance.WatingPanel.gameObject.SetActive(false);
+        }));
     }
 
     /// <summary>
@@ -185,7 +201,7 @@ public class WebAPIConfig : Singleton<WebAPIConfig> {
             else {
                 GetServerConfig();
             }
-        }, null));
+        }, OnLoginRequestFailed));
     }
 
     public void LoginWithDevice() {
