@@ -168,12 +168,12 @@ namespace tdpvp.entity
 
         public void directDamage(int damage)
         {
-            // Every hit that leaves hp at or below zero calls onDie again, including a hit on a
-            // unit that is already dead.
+            // Only the hit that takes a living unit to hp at or below zero calls onDie.
+            bool wasDied = isDied();
             setHp(
                 getHp() - damage);
 
-            if (getHp() <= 0)
+            if (!wasDied && getHp() <= 0)
             {
                 onDie();
             }
@@ -332,9 +332,8 @@ namespace tdpvp.entity
 
         public void move(Vector2 to, float duration)
         {
-            // A timed move is a two-point path from the current position. _moveVector is
-            // normalised, so its length is 1.
-            Vector2[] path = { _position, to };
+            // A timed move is a two-point path from a copy of the current position.
+            Vector2[] path = { new Vector2(_position), to };
             move(path, false);
             // These fields are set after move(path) because that overload resets _isMoveByTime to
             // false.
@@ -460,11 +459,10 @@ namespace tdpvp.entity
             }
             else
             {
-                // The offset is the unit direction times the elapsed fraction, so the unit covers
-                // at most one unit of distance, not the full span to point 1.
-                _moveTo.set(_moveVector.x *
+                // The offset is the full span from point 0 to point 1 times the elapsed fraction.
+                _moveTo.set((_movePath[1].x - _movePath[0].x) *
                             (_moveDeltaTime / _moveDuration),
-                            _moveVector.y *
+                            (_movePath[1].y - _movePath[0].y) *
                             (_moveDeltaTime / _moveDuration));
                 _moveTo.add(_movePath[0]);
                 setPosition(_moveTo);
