@@ -168,7 +168,12 @@ namespace tdpvp.entity {
 			}
 			else {
 				if (isDefending() && _isTargetNearestEnemy) {
+					BaseEntity currentTarget = _attackTarget;
+					_attackTarget = null;
 					findAttackTarget();
+					if (_attackTarget == null) {
+						_attackTarget = currentTarget;
+					}
 				}
 				Vector2 moveTo = _attackTarget.getPosition().getSub(_position);
 				// Moves only halfway toward the target each step, so the next tick re-aims at its
@@ -555,7 +560,7 @@ namespace tdpvp.entity {
 			}
 
 			_isMoving = false;
-			if (isDefending()) {
+			if (isDefending() && _startPosition == null) {
 				// _isMoving was just set to false, so the current position is always the one
 				// saved.
 				_startPosition = (_isMoving ? new Vector2(_movePath[0]) : new Vector2(_position));
