@@ -26,6 +26,7 @@ namespace tdpvp.entity
         protected TowerSpecification _towerSpec;
         protected SoliderSpecification _soliderSpec;
         protected List<BaseSolider> _soliders;
+        private HashSet<BaseSolider> _countedSoliders = new HashSet<BaseSolider>();
         protected int _currentSolider;
         protected float _spawnTimeCounter;
         protected float _attackTimeCounter;
@@ -189,7 +190,10 @@ namespace tdpvp.entity
                     // Only soldiers of the tower's own spec count toward the limit; soldierDied
                     // applies the same rule so the count stays balanced.
                     if (soliderSpec.soliderSpecId == _soliderSpec.soliderSpecId)
+                    {
+                        _countedSoliders.Add(solider);
                         _currentSolider++;
+                    }
                 }
 
                 i++;
@@ -239,9 +243,9 @@ namespace tdpvp.entity
 
         public void soliderDied(BaseSolider solider)
         {
-            // Disabled soldiers and other specs are not subtracted, matching the increments in
-            // spawnSolider.
-            if (solider.isEnable() && solider.getSoliderSpecification().soliderSpecId == _soliderSpec.soliderSpecId)
+            // Disabled soldiers and soldiers never counted are not subtracted, matching the
+            // increments in spawnSolider.
+            if (solider.isEnable() && _countedSoliders.Remove(solider))
             {
                 _currentSolider--;
             }
