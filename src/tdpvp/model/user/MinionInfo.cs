@@ -51,9 +51,9 @@ namespace tdpvp.model.user
         //Calculate the remain time
         public static long calucateTrainingTimeRemain(int currentLevel, long trainingStartTime)
         {
-            // Subtracts DateTime.Now.Ticks; the result goes negative once that passes the end
+            // Subtracts the current time in milliseconds; the result goes negative once that passes the end
             // time.
-            return trainingStartTime + calculateTrainingTime(currentLevel) - (DateTime.Now.Ticks);
+            return trainingStartTime + calculateTrainingTime(currentLevel) - (DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond);
         }
 
         /// <summary>
