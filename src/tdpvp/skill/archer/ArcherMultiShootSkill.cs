@@ -36,7 +36,7 @@ namespace tdpvp.skill.archer
       enemies.Remove(target);
 
       // With _amount 3, at most two extra targets are added to the list.
-      for (int i = 0; i < enemies.Count && i < _amount - 1; i++)
+      for (int i = 0; i < _amount - 1; i++)
       {
         target = nearestTarget(enemies);
         if (target != null)
