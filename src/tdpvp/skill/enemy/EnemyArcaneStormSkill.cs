@@ -52,7 +52,7 @@ namespace tdpvp.skill.enemy
         float duration = 0;
         // Bolts land 0.1 s apart after _duration. With _amount 3 and _duration 1, they land at
         // 1.1, 1.2 and 1.3.
-        for (int i = 0; i < _amount; i++)
+        for (int i = 0; i < _amount - 1; i++)
         {
           duration += 0.1f;
           _baseEntity.attackTarget(null, target.getPosition(), _duration + duration, getName());
@@ -60,8 +60,8 @@ namespace tdpvp.skill.enemy
         
         _isActived = true;
         _currentCoolDown = 0;
-        // One more bolt lands at the last delay, so _amount + 1 bolts are fired in total.
-        _baseEntity.attackTarget(null, target.getPosition(), duration + _duration, getName());
+        // The last bolt lands 0.1 s after the previous one, so _amount bolts are fired in total.
+        _baseEntity.attackTarget(null, target.getPosition(), duration + 0.1f + _duration, getName());
 
         return true;
       }
