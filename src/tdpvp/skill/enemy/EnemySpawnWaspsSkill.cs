@@ -68,7 +68,7 @@ namespace tdpvp.skill.enemy{
 			
 			// Counts down the pause. The carrier resumes and tells others to continue once the
 			// delay is used up.
-			if(!_baseEntity.isMoving() && _summons != null && _summons.Count > 0){
+			if(!_baseEntity.isMoving() && _delayContinueMove > 0 && _summons != null && _summons.Count > 0){
 				_delayContinueMove -= delta;
 				if(_delayContinueMove <= 0){
 					_baseEntity.resumeMove();
@@ -96,8 +96,9 @@ namespace tdpvp.skill.enemy{
 
 		void setPositionRandom (List<IEntity> summons){
 			BaseSolider entity = ((BaseSolider)_baseEntity);
-			// Targets the waypoint after the current one. Max clamps any index below -1 to 0.
-			int index = UnityEngine.Mathf.Max (0, entity.getMovePathIndex () + 1);
+			// Targets the waypoint after the current one. Max clamps any index below -1 to 0,
+			// and Min keeps it on the last waypoint.
+			int index = UnityEngine.Mathf.Min (UnityEngine.Mathf.Max (0, entity.getMovePathIndex () + 1), entity.getMovePath ().Length - 1);
 			Vector2 vector = entity.getMovePath () [index];
 			Vector2 position;
 			foreach(IEntity solider in summons){
