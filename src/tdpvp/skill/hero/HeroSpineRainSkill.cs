@@ -69,8 +69,8 @@ namespace tdpvp.skill.hero
 			int amount = (int)UnityEngine.Mathf.Ceil((float)_amount/3);
 			for(int i = 0; i < amount; i ++)
 			{
-				// Clamped to the last point, so rows running past the end stack on it.
-				Vector2 spikePos = new Vector2(path[UnityEngine.Mathf.Min(index, path.Length-1)]);
+				// Clamped to the first and last points, so rows running past either end stack on them.
+				Vector2 spikePos = new Vector2(path[UnityEngine.Mathf.Clamp(index, 0, path.Length-1)]);
 				// Each row is a short diagonal: offsets (-0.2, +0.2), (0, 0) and (+0.2, -0.2)
 				// around the path point.
 				spikePos.x -= 0.2f;
