@@ -18,7 +18,7 @@ namespace tdpvp.skill.mage
 			List<BaseEntity> list = _extension.findOtherEntitiesInRange(_range, _position, playerId, true);
 			foreach(BaseEntity entity in list)
 			{
-				entity.addAffect(Affecting.AFFECT_SILENT, _duration);
+				entity.addAffect(Affecting.AFFECT_SILENT, _affectDuration);
 			}
 		}
 	}
