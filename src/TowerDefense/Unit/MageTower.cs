@@ -31,6 +31,7 @@ namespace TowerDefense.Unit
                 {
                     bullet = GetBullet(string.Empty);
                     SoundManager.Instance.PlayOneShotSe(SoundConst.TOWER_MAGE);
+                    if (bullet != null)
                     bullet.OnBulletFireComplete = new Action(() =>
                     {
                         if (targetObj != null)
