@@ -28,6 +28,7 @@ sealed class GameWorld : IDisposable
         foreach (Type t in new[] { typeof(MyNetworkHandler), typeof(GameSetting), typeof(GameProgress), typeof(TimeSync) })
             t.GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         ShareData.ClearData();
+        foreach (var friends in ShareData.listFriends.Values) friends.Clear();
         DataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         Application.persistentDataPath = DataPath;
         Accounts = new Servers.Accounts();

@@ -62,6 +62,12 @@ public class LobbyTests
             Assert.Equal("Bronze", rooms.GetComponentsInChildren<SelectRankItem>()[0].nameLbl.text);
             rooms.transform.GetChild(0).gameObject.SendMessage("OnClick");
             Assert.Equal("Toast.NotEnoughGemToJoin", world.Toasts[world.Toasts.Count - 1]);
+            // The list opened again keeps one handler an item: the tap is refused once.
+            int toasts = world.Toasts.Count;
+            world.Click("PVPBtn");
+            Assert.True(world.RunUntil(() => !DontDestroy.Instance.WatingPanel.gameObject.activeSelf));
+            rooms.transform.GetChild(0).gameObject.SendMessage("OnClick");
+            Assert.Equal(toasts + 1, world.Toasts.Count);
             world.Frames(30);
             Assert.Equal("Main", world.Scene);
         }

@@ -240,6 +240,36 @@ public class PvpAndSocialTests
     }
 
     [Fact]
+    public void ARequestCancelledOnARowThatShowedAnotherRequestLeavesThatOneWaiting()
+    {
+        using (var world = new GameWorld())
+        {
+            LogIn(world, "tester");
+            world.Click("FriendsBtn");
+            FriendListDialog dialog = Top<FriendListDialog>();
+            dialog.allFriendToggle.group = dialog.friendRequestToggle.group = 1;
+            world.Click("allFriendToggle");
+            Assert.True(world.RunUntil(() => dialog.friendHolder.transform.childCount == 1));
+            world.Click("friendRequestToggle");
+            Assert.Equal("nova", dialog.requestHolder.GetComponentInChildren<FriendItem>().userName.text);
+            // ace is asked while nova's request waits: the row that showed nova now shows the request to ace.
+            dialog.inviteInput.value = "ace";
+            world.Click("inviteBtn");
+            Assert.True(world.RunUntil(() => world.Toasts.Contains("Toast.SendInviteSuccess !!!")));
+            MyNetworkHandler.Instance.GetFriendList();
+            Assert.True(world.RunUntil(() => dialog.requestHolder.transform.childCount == 2));
+            FriendItem asked = dialog.requestHolder.transform.GetChild(0).GetComponent<FriendItem>();
+            Assert.Equal("ace", asked.userName.text);
+            asked.cancelBtn.SendMessage("OnClick");
+            Assert.True(world.RunUntil(() => !DontDestroy.Instance.WatingPanel.gameObject.activeSelf));
+            MyNetworkHandler.Instance.GetFriendList();
+            Assert.True(world.RunUntil(() => dialog.requestHolder.transform.childCount == 1));
+            world.Frames(30);
+            Assert.Equal(new[] { "nova" }, dialog.requestHolder.GetComponentsInChildren<FriendItem>().Select(f => f.userName.text));
+        }
+    }
+
+    [Fact]
     public void AnUnknownNameIsRefusedAndFacebookFriendsWhoPlayBecomeFriends()
     {
         using (var world = new GameWorld())
@@ -303,6 +333,29 @@ public class PvpAndSocialTests
                 Servers.GameServer.Match match = world.GameServer.Matches.Single();
                 Assert.True(match.Challenge && match.Seats.All(s => s.Session != null));
                 Assert.Contains(SFCommand.GAME_WAITING, rival.Heard);
+            }
+        }
+    }
+
+    [Fact]
+    public void OfTwoChallengesOnlyTheOneShownIsAccepted()
+    {
+        using (var world = new GameWorld())
+        {
+            LogIn(world, "tester");
+            using (OtherPlayer rival = Online(world, "rival"))
+            using (OtherPlayer ace = Online(world, "ace"))
+            {
+                ChallengedBy(world, rival);
+                ace.Send(SFCommand.JOIN_ROOM_TYPE_BY_INVITE, Named(ParamId.inviteename, "tester"));
+                Assert.True(world.RunUntil(() => ace.Heard.Contains(SFCommand.JOIN_ROOM_TYPE_BY_INVITE)));
+                world.Frames(30);
+                world.Click("acceptBtn");
+                Assert.True(world.Reach("PrePvp"));
+                try { Assert.True(world.RunUntil(() => ShareData.CurrentRoomPvP != null)); }
+                finally { ShareData.challengeData = null; }
+                Assert.Contains(SFCommand.FOUND_COMPETITOR, ace.Heard);
+                Assert.DoesNotContain("Error.PlayerOffline", world.Toasts);
             }
         }
     }

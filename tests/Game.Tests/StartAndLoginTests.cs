@@ -132,4 +132,21 @@ public class StartAndLoginTests
             Assert.Equal("Login", world.Scene);
         }
     }
+
+    [Fact]
+    public void ALoginTheWebApiCannotAnswerShowsTheErrorAndTheButtonsAgain()
+    {
+        using (var world = new GameWorld())
+        {
+            Assert.True(world.Reach("Login"));
+            Assert.True(world.RunUntil(() => LoginScene.Instance.LoginWithAccountBtn.onClick.Count > 0));
+            world.WebApi.Stop();
+            LoginScene.Instance.GglPlayBtn.gameObject.SetActive(false);
+            world.Click("LoginWithAccountBtn");
+            Assert.True(world.RunUntil(() => world.Toasts.Count > 0));
+            Assert.True(LoginScene.Instance.GglPlayBtn.gameObject.activeSelf);
+            Assert.False(DontDestroy.Instance.WatingPanel.gameObject.activeSelf);
+            Assert.Equal("Login", world.Scene);
+        }
+    }
 }
