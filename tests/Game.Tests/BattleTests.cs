@@ -8,7 +8,7 @@ using Xunit;
 using Vector3 = UnityEngine.Vector3;
 
 /// <summary>
-/// Job 5, the campaign battle of chapter 1 level 1 (stubs/Server/Data/map_1_1.json): 300 coins,
+/// The campaign battle of chapter 1 level 1 (stubs/Server/Data/map_1_1.json): 300 coins,
 /// 20 lives, a road of three lanes from x 0 to 20 along y 5, build points (4, 6.5), (8, 3.5),
 /// (12, 6.5), (16, 3.5) and three waves (3 grunts; 4 grunts and 2 bats; a boss).
 /// </summary>

@@ -3,7 +3,7 @@ using TowerDefense.Data;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 3: the Main scene after login.</summary>
+/// <summary>The Main scene after login.</summary>
 public class LobbyTests
 {
     [Fact]

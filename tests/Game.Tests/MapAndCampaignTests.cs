@@ -13,7 +13,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 4 and 5: a level chosen on the campaign map, its battle in the Campaign scene through the
+/// A level chosen on the campaign map, its battle in the Campaign scene through the
 /// adapter and the views, the end dialog and the stars kept in the player's map info.
 /// </summary>
 public class MapAndCampaignTests : IDisposable

@@ -11,7 +11,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>Jobs 6, 7, 8 and 14: PvP, friends and challenges, ranking, class select and room lobby.</summary>
+/// <summary>PvP, friends and challenges, ranking, class select and room lobby.</summary>
 public class PvpAndSocialTests
 {
     /// <summary>Another player on another device: a bare client of the game server that readies when a match waits.</summary>

@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 9 to 13: the shop and its tabs, the heroes, the tower upgrades, the profile and the settings,
+/// The shop and its tabs, the heroes, the tower upgrades, the profile and the settings,
 /// from the Main scene's buttons through both servers.
 /// </summary>
 public class ShopAndHeroTests
@@ -56,7 +56,7 @@ public class ShopAndHeroTests
         Assert.True(world.RunUntil(() => ShareData.MyUserInfo.gems == gems));
     }
 
-    // Job 9: the shop.
+    // The shop.
 
     [Fact]
     public void AnItemIsBoughtWithGemsInTheShopsItemTab()
@@ -211,7 +211,7 @@ public class ShopAndHeroTests
         }
     }
 
-    // Job 10: the heroes. The hero dialog opens, but its Start stops at the first avatar: the list's
+    // The heroes. The hero dialog opens, but its Start stops at the first avatar: the list's
     // toggle is on the avatar prefab beside its script, which the placeholder prefab lacks. So its
     // buttons get no handlers, and these tests make the calls its buttons would make.
 
@@ -325,7 +325,7 @@ public class ShopAndHeroTests
         }
     }
 
-    // Job 11: the tower upgrades.
+    // The tower upgrades.
 
     [Fact]
     public void ATowerUpgradeCostsStarsOpensTheNextOneAndAResetGivesThemBack()
@@ -372,7 +372,7 @@ public class ShopAndHeroTests
         }
     }
 
-    // Job 12: the profile. Its Start stops at the name button, the name label's parent in the prefab
+    // The profile. Its Start stops at the name button, the name label's parent in the prefab
     // (here the dialog itself): the labels below it and the rename's input dialog are not reached.
 
     [Fact]
@@ -417,7 +417,7 @@ public class ShopAndHeroTests
         }
     }
 
-    // Job 13: the settings.
+    // The settings.
 
     [Fact]
     public void MusicAndSoundOffAreKeptAcrossStartsAndMusicTurnsBackOn()

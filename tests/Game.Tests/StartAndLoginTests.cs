@@ -5,7 +5,7 @@ using TowerDefense.Data;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1 and 2: the Loading scene's gates and packs, and every way to log in.</summary>
+/// <summary>The Loading scene's gates and packs, and every way to log in.</summary>
 public class StartAndLoginTests
 {
     [Fact]
