@@ -67,7 +67,7 @@ namespace Servers
         /// <summary>The battle's requests, handed on to the battle as they come.</summary>
         static readonly string[] BattleCommands =
         {
-            SFCommand.BUILD_TOWER, SFCommand.SELL_TOWER, SFCommand.LEVELUP_TOWER, SFCommand.LEVEL_UP_SKILL_TOwER,
+            SFCommand.BUILD_TOWER, SFCommand.SELL_TOWER, SFCommand.LEVELUP_TOWER, SFCommand.LEVEL_UP_SKILL_TOWER,
             SFCommand.ATTACK_CMD, SFCommand.TOWER_CAMP, SFCommand.UNFROZEN_TOWER, SFCommand.START_WAVE,
             SFCommand.MOVE_HERO, SFCommand.USE_ITEM, SFCommand.SUMMON_MONSTERS, SFCommand.PLAYER_SURRENDER,
         };

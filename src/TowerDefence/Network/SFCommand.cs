@@ -102,7 +102,7 @@ namespace TowerDefence.Network
 
 		public const string TOWER_CAMP      = "513";                // yêu cầu chạy quân đi đóng
 
-		public const string LEVEL_UP_SKILL_TOwER = "521";           // yêu cầu tăng skill tháp
+		public const string LEVEL_UP_SKILL_TOWER = "521";           // yêu cầu tăng skill tháp
 		public const string UNFROZEN_TOWER  = "524";                // yêu cầu mở làm lạnh tháp
 
 		/// <summary>
