@@ -24,14 +24,14 @@ public class TimeSync
         // Unscaled time keeps the round-trip measurement unaffected by pausing or changing
         // Time.timeScale.
         timeSend = UnityEngine.Time.unscaledTime;
-        NetworkConnector.Instance.SfsServices.Send(new Sfs2X.Requests.ExtensionRequest("530", new Sfs2X.Entities.Data.SFSObject()));
+        NetworkConnector.Instance.SfsServices.Send(new Sfs2X.Requests.ExtensionRequest(SFCommand.GET_TIME_SERVER, new Sfs2X.Entities.Data.SFSObject()));
     }
 
     public void UpdateClientOffset(float offset)
     {
         var param = new Sfs2X.Entities.Data.SFSObject();
         param.PutFloat(ParamId.clientOffset, offset);
-        NetworkConnector.Instance.SfsServices.Send(new Sfs2X.Requests.ExtensionRequest("531", param));
+        NetworkConnector.Instance.SfsServices.Send(new Sfs2X.Requests.ExtensionRequest(SFCommand.UPDATE_CLIENT_OFFSET, param));
     }
     public void OnGetTimeServer(Sfs2X.Entities.Data.ISFSObject data)
     {

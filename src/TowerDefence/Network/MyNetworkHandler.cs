@@ -184,7 +184,7 @@ namespace TowerDefence.Network
 
             switch (cmd)
             {
-                case "530":
+                case SFCommand.GET_TIME_SERVER:
                     TimeSync.Instance.OnGetTimeServer(dataObject);
                     break;
                 case "JRT":
@@ -282,7 +282,7 @@ namespace TowerDefence.Network
                     break;
                 // Ends the campaign battle when that scene exists. Otherwise a PrePvp scene goes
                 // back to Main.
-                case "502":
+                case SFCommand.END_GAME:
                     if (CampaignScene.Instance != null)
                     {
                         CampaignScene.Instance.OnEndGame(dataObject);
@@ -299,19 +299,19 @@ namespace TowerDefence.Network
                         CampaignScene.Instance.OnCompleteCampaign(dataObject);
                     }
                     break;
-                case "516":
+                case SFCommand.UPDATE_DATA:
                     if (CampaignScene.Instance != null)
                     {
                         CampaignScene.Instance.OnUpdateData(dataObject);
                     }
                     break;
-                case "519":
+                case SFCommand.UPDATE_POS:
                     if (CampaignScene.Instance != null)
                     {
                         CampaignScene.Instance.OnUpdatePosition(dataObject);
                     }
                     break;
-                case "526":
+                case SFCommand.USE_ITEM:
                     if (CampaignScene.Instance != null)
                     {
                         CampaignScene.Instance.OnUsetItem(dataObject);
@@ -324,81 +324,81 @@ namespace TowerDefence.Network
                     }
                     break;                
                 // Received and intentionally ignored.
-                case "528":
+                case SFCommand.HERO_LEVELUP:
                     break;
-                case "522":
+                case SFCommand.WAVE_INFOR:
                     if (CampaignScene.Instance != null)
                     {
                         CampaignScene.Instance.OnGetWaveInfo(dataObject);
                     }
                     break;
-                case "507":
+                case SFCommand.ATTACK_CMD:
                     if (CampaignScene.Instance != null)
                     {
                         CampaignScene.Instance.OnAttack(dataObject);
                     }
                     break;
-                case "508":
+                case SFCommand.MOVETO_ATTACK_TARGET:
                     if (CampaignScene.Instance != null)
                     {
                         CampaignScene.Instance.OnMoveToAttackTarget(dataObject);
                     }
                     break;
-                case "520":
+                case SFCommand.SUMMON_MONSTERS:
                     if (CampaignScene.Instance != null)
                     {
                         CampaignScene.Instance.OnSummonMonster(dataObject);
                     }
                     break;
-                case "503":
+                case SFCommand.BUILD_TOWER:
                     if (CampaignScene.Instance != null)
                     {
                         CampaignScene.Instance.OnBuildTower(dataObject);
                     }
                     break;
-                case "515":
+                case SFCommand.LEVELUP_TOWER:
                      if (CampaignScene.Instance != null)
                     {
                         CampaignScene.Instance.OnUpgradeTower(dataObject);
                     }
                      break;
-                case "504":
+                case SFCommand.SELL_TOWER:
                     if (CampaignScene.Instance != null)
                     {
                         CampaignScene.Instance.OnSellTower(dataObject);
                     }
                     break;                
-                case "511":
+                case SFCommand.TOWER_ATTACK:
                     if (CampaignScene.Instance != null)
                     {
                         CampaignScene.Instance.OnTowerAttack(dataObject);
                     }
                     break;
-                case "513":
+                case SFCommand.TOWER_CAMP:
                     if (CampaignScene.Instance != null)
                     {
                         CampaignScene.Instance.OnChangeTowerCamp(dataObject);
                     }
                     break;
-                case "505":
+                case SFCommand.CREATE_SOLDIER:
                     if (CampaignScene.Instance != null)
                     {
                         CampaignScene.Instance.OnCreateSoldier(dataObject);
                     }
                     break;
-                case "510":
+                case SFCommand.SOLDIER_MOVE_ON:
                     if (CampaignScene.Instance != null)
                     {
                         CampaignScene.Instance.OnSoldierMoveOn(dataObject);
                     }
                     break;                
-                case "518":
+                case SFCommand.SOLDIER_ACTIVE_SKILL:
                     if (CampaignScene.Instance != null)
                     {
                         CampaignScene.Instance.OnSoldierPlaySkill(dataObject);
                     }
                     break;
-                case "527":
+                case SFCommand.SOLDIER_ATK:
                     if (CampaignScene.Instance != null)
                     {
                         CampaignScene.Instance.OnSoldierAttack(dataObject);
