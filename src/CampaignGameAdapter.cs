@@ -17,9 +17,9 @@ public class CampaignGameAdapter : BaseGameApdater
         ISFSObject param = new SFSObject();
         param.PutInt(ParamId.entityId, towerId);
 
-        // The event codes ("503", "504", "507" and so on) are string keys that the listeners must
-        // match exactly, so renaming one here breaks that action without any compile error.
-        EventManager.Broadcast("507", NetworkConnector.MyPlayerId, param);
+        // The event codes are the server's command strings, keys that the listeners must match
+        // exactly, so changing one here breaks that action without any compile error.
+        EventManager.Broadcast(SFCommand.ATTACK_CMD, NetworkConnector.MyPlayerId, param);
     }
 
     public override void BuildTower(int type, UnityEngine.Vector3 buildPos)
@@ -29,7 +29,7 @@ public class CampaignGameAdapter : BaseGameApdater
         param.PutFloat(ParamId.xPos, buildPos.x);
         param.PutFloat(ParamId.yPos, buildPos.y);
 
-        EventManager.Broadcast("503", NetworkConnector.MyPlayerId, param);
+        EventManager.Broadcast(SFCommand.BUILD_TOWER, NetworkConnector.MyPlayerId, param);
     }
 
     /// <summary>
@@ -73,7 +73,7 @@ public class CampaignGameAdapter : BaseGameApdater
         param.PutFloat(ParamId.xPos, targetPos.x);
         param.PutFloat(ParamId.yPos, targetPos.y);
 
-        EventManager.Broadcast("525", NetworkConnector.MyPlayerId, param);
+        EventManager.Broadcast(SFCommand.MOVE_HERO, NetworkConnector.MyPlayerId, param);
     }
 
     public override void SellTower(int towerId)
@@ -81,7 +81,7 @@ public class CampaignGameAdapter : BaseGameApdater
         ISFSObject param = new SFSObject();
         param.PutInt(ParamId.entityId, towerId);
 
-        EventManager.Broadcast("504", NetworkConnector.MyPlayerId, param);
+        EventManager.Broadcast(SFCommand.SELL_TOWER, NetworkConnector.MyPlayerId, param);
     }
 
     public override void SetRallyPoint(int towerId, UnityEngine.Vector3 rallyPoint)
@@ -91,7 +91,7 @@ public class CampaignGameAdapter : BaseGameApdater
         param.PutFloat(ParamId.campx, rallyPoint.x);
         param.PutFloat(ParamId.campy, rallyPoint.y);
 
-        EventManager.Broadcast("513", NetworkConnector.MyPlayerId, param);
+        EventManager.Broadcast(SFCommand.TOWER_CAMP, NetworkConnector.MyPlayerId, param);
     }
 
     public override void StartGame()
@@ -105,13 +105,13 @@ public class CampaignGameAdapter : BaseGameApdater
     public override void StartWave()
     {
         // StartWave and Surrender carry no parameters, so null is passed as the payload.
-        EventManager.Broadcast("523", NetworkConnector.MyPlayerId, null);
+        EventManager.Broadcast(SFCommand.START_WAVE, NetworkConnector.MyPlayerId, null);
     }
 
     public override void Surrender()
     {
         // Surrender is broadcast to the local simulation first and then reported to the server.
-        EventManager.Broadcast("529", NetworkConnector.MyPlayerId, null);
+        EventManager.Broadcast(SFCommand.PLAYER_SURRENDER, NetworkConnector.MyPlayerId, null);
         CampaignNetworkHandler.Instance.Surrender();
     }
 
@@ -119,7 +119,7 @@ public class CampaignGameAdapter : BaseGameApdater
     {
         ISFSObject param = new SFSObject();
         param.PutInt(ParamId.entityId, towerId);
-        EventManager.Broadcast("524", NetworkConnector.MyPlayerId, param);
+        EventManager.Broadcast(SFCommand.UNFROZEN_TOWER, NetworkConnector.MyPlayerId, param);
     }
 
     public override void UpgradeSkillTower(int towerId, string skillName)
@@ -127,7 +127,7 @@ public class CampaignGameAdapter : BaseGameApdater
         ISFSObject param = new SFSObject();
         param.PutInt(ParamId.entityId, towerId);
         param.PutUtfString(ParamId.name, skillName);
-        EventManager.Broadcast("521", NetworkConnector.MyPlayerId, param);
+        EventManager.Broadcast(SFCommand.LEVEL_UP_SKILL_TOWER, NetworkConnector.MyPlayerId, param);
     }
 
     public override void UpgradeTower(int id, int level, int subLevel)
@@ -136,7 +136,7 @@ public class CampaignGameAdapter : BaseGameApdater
         param.PutInt(ParamId.entityId, id);
         param.PutInt(ParamId.level, level);
         param.PutInt(ParamId.towerSupLevel, subLevel);
-        EventManager.Broadcast("515", NetworkConnector.MyPlayerId, param);
+        EventManager.Broadcast(SFCommand.LEVELUP_TOWER, NetworkConnector.MyPlayerId, param);
     }
 
     public override void UseItem(int itemType, Vector3 targetPos)
@@ -146,7 +146,7 @@ public class CampaignGameAdapter : BaseGameApdater
         param.PutFloat(ParamId.xPos, targetPos.x);
         param.PutFloat(ParamId.yPos, targetPos.y);
         // The item is applied locally first, and then the server is told about it.
-        EventManager.Broadcast("526", NetworkConnector.MyPlayerId, param);
+        EventManager.Broadcast(SFCommand.USE_ITEM, NetworkConnector.MyPlayerId, param);
         CampaignNetworkHandler.Instance.UseItemCampaign(itemType);
     }
 

@@ -28,7 +28,7 @@ namespace TowerDefence
 
             public void Surrender()
             {
-                NetworkConnector.Instance.SfsServices.Send(new Sfs2X.Requests.ExtensionRequest("529", new Sfs2X.Entities.Data.SFSObject(), NetworkConnector.Instance.SfsServices.LastJoinedRoom));
+                NetworkConnector.Instance.SfsServices.Send(new Sfs2X.Requests.ExtensionRequest(SFCommand.PLAYER_SURRENDER, new Sfs2X.Entities.Data.SFSObject(), NetworkConnector.Instance.SfsServices.LastJoinedRoom));
             }
 
             public void BuildTower(int type, Vector3 buildPos)
@@ -38,7 +38,7 @@ namespace TowerDefence
                 data.PutFloat(ParamId.xPos, buildPos.x);
                 data.PutFloat(ParamId.yPos, buildPos.y);
 
-                NetworkConnector.Instance.SfsServices.Send(new Sfs2X.Requests.ExtensionRequest("503", data, NetworkConnector.Instance.SfsServices.LastJoinedRoom));
+                NetworkConnector.Instance.SfsServices.Send(new Sfs2X.Requests.ExtensionRequest(SFCommand.BUILD_TOWER, data, NetworkConnector.Instance.SfsServices.LastJoinedRoom));
             }
 
             public void UpgradeTower(int id, int level, int subLevel)
@@ -49,7 +49,7 @@ namespace TowerDefence
                 data.PutInt(ParamId.level, level);
                 data.PutInt(ParamId.towerSupLevel, subLevel);
 
-                NetworkConnector.Instance.SfsServices.Send(new Sfs2X.Requests.ExtensionRequest("515", data, NetworkConnector.Instance.SfsServices.LastJoinedRoom));
+                NetworkConnector.Instance.SfsServices.Send(new Sfs2X.Requests.ExtensionRequest(SFCommand.LEVELUP_TOWER, data, NetworkConnector.Instance.SfsServices.LastJoinedRoom));
             }
 
             public void UpgradeSkillTower(int towerId, string skillName)
@@ -57,14 +57,14 @@ namespace TowerDefence
                 Sfs2X.Entities.Data.ISFSObject data = new Sfs2X.Entities.Data.SFSObject();
                 data.PutInt(ParamId.entityId, towerId);
                 data.PutUtfString(ParamId.name, skillName);
-                NetworkConnector.Instance.SfsServices.Send(new Sfs2X.Requests.ExtensionRequest("521", data, NetworkConnector.Instance.SfsServices.LastJoinedRoom));
+                NetworkConnector.Instance.SfsServices.Send(new Sfs2X.Requests.ExtensionRequest(SFCommand.LEVEL_UP_SKILL_TOWER, data, NetworkConnector.Instance.SfsServices.LastJoinedRoom));
             }
 
             public void SellTower(int towerId)
             {
                 Sfs2X.Entities.Data.ISFSObject data = new Sfs2X.Entities.Data.SFSObject();
                 data.PutInt(ParamId.entityId, towerId);
-                NetworkConnector.Instance.SfsServices.Send(new Sfs2X.Requests.ExtensionRequest("504", data, NetworkConnector.Instance.SfsServices.LastJoinedRoom));
+                NetworkConnector.Instance.SfsServices.Send(new Sfs2X.Requests.ExtensionRequest(SFCommand.SELL_TOWER, data, NetworkConnector.Instance.SfsServices.LastJoinedRoom));
             }
 
             public void Attack(int towerId)
@@ -72,7 +72,7 @@ namespace TowerDefence
                 MyDebug.Log("Attack towerid " + towerId);
                 Sfs2X.Entities.Data.ISFSObject data = new Sfs2X.Entities.Data.SFSObject();
                 data.PutInt(ParamId.entityId, towerId);
-                NetworkConnector.Instance.SfsServices.Send(new Sfs2X.Requests.ExtensionRequest("507", data, NetworkConnector.Instance.SfsServices.LastJoinedRoom));
+                NetworkConnector.Instance.SfsServices.Send(new Sfs2X.Requests.ExtensionRequest(SFCommand.ATTACK_CMD, data, NetworkConnector.Instance.SfsServices.LastJoinedRoom));
             }
             public void SetRallyPoint(int towerId, Vector3 rallyPoint)
             {
@@ -80,14 +80,14 @@ namespace TowerDefence
                 data.PutInt(ParamId.entityId, towerId);
                 data.PutFloat(ParamId.campx, rallyPoint.x);
                 data.PutFloat(ParamId.campy, rallyPoint.y);
-                NetworkConnector.Instance.SfsServices.Send(new Sfs2X.Requests.ExtensionRequest("513", data, NetworkConnector.Instance.SfsServices.LastJoinedRoom));
+                NetworkConnector.Instance.SfsServices.Send(new Sfs2X.Requests.ExtensionRequest(SFCommand.TOWER_CAMP, data, NetworkConnector.Instance.SfsServices.LastJoinedRoom));
             }
 
             public void UnFreezeTower(int towerId)
             {
                 Sfs2X.Entities.Data.ISFSObject data = new Sfs2X.Entities.Data.SFSObject();
                 data.PutInt(ParamId.entityId, towerId);
-                NetworkConnector.Instance.SfsServices.Send(new Sfs2X.Requests.ExtensionRequest("524", data, NetworkConnector.Instance.SfsServices.LastJoinedRoom));
+                NetworkConnector.Instance.SfsServices.Send(new Sfs2X.Requests.ExtensionRequest(SFCommand.UNFROZEN_TOWER, data, NetworkConnector.Instance.SfsServices.LastJoinedRoom));
             }
 
             public void DropCreep(int type, Vector3 dropPos)
@@ -96,7 +96,7 @@ namespace TowerDefence
                 data.PutInt(ParamId.soliderSpecId, type);
                 data.PutFloat(ParamId.xPos, dropPos.x);
                 data.PutFloat(ParamId.yPos, dropPos.y);
-                NetworkConnector.Instance.SfsServices.Send(new Sfs2X.Requests.ExtensionRequest("520", data, NetworkConnector.Instance.SfsServices.LastJoinedRoom));
+                NetworkConnector.Instance.SfsServices.Send(new Sfs2X.Requests.ExtensionRequest(SFCommand.SUMMON_MONSTERS, data, NetworkConnector.Instance.SfsServices.LastJoinedRoom));
             }
 
             public void UseItem(int itemType, Vector3 targetPos)
@@ -105,7 +105,7 @@ namespace TowerDefence
                 data.PutInt(ParamId.itemType, itemType);
                 data.PutFloat(ParamId.xPos, targetPos.x);
                 data.PutFloat(ParamId.yPos, targetPos.y);
-                NetworkConnector.Instance.SfsServices.Send(new Sfs2X.Requests.ExtensionRequest("526", data, NetworkConnector.Instance.SfsServices.LastJoinedRoom));
+                NetworkConnector.Instance.SfsServices.Send(new Sfs2X.Requests.ExtensionRequest(SFCommand.USE_ITEM, data, NetworkConnector.Instance.SfsServices.LastJoinedRoom));
             }
 
 			/// <summary>
@@ -120,7 +120,7 @@ namespace TowerDefence
 
             public void StartWave()
             {
-                NetworkConnector.Instance.SfsServices.Send(new Sfs2X.Requests.ExtensionRequest("523", new Sfs2X.Entities.Data.SFSObject(), NetworkConnector.Instance.SfsServices.LastJoinedRoom));
+                NetworkConnector.Instance.SfsServices.Send(new Sfs2X.Requests.ExtensionRequest(SFCommand.START_WAVE, new Sfs2X.Entities.Data.SFSObject(), NetworkConnector.Instance.SfsServices.LastJoinedRoom));
             }
 
             /// <summary>
@@ -142,7 +142,7 @@ namespace TowerDefence
                 data.PutInt(ParamId.entityId, heroId);
                 data.PutFloat(ParamId.xPos, targetPos.x);
                 data.PutFloat(ParamId.yPos, targetPos.y);
-                NetworkConnector.Instance.SfsServices.Send(new Sfs2X.Requests.ExtensionRequest("525", data, NetworkConnector.Instance.SfsServices.LastJoinedRoom));
+                NetworkConnector.Instance.SfsServices.Send(new Sfs2X.Requests.ExtensionRequest(SFCommand.MOVE_HERO, data, NetworkConnector.Instance.SfsServices.LastJoinedRoom));
             }
         }
     }
