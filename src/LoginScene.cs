@@ -47,7 +47,7 @@ public class LoginScene: BaseScene
 		using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer")) {
 			using (AndroidJavaClass jcs = new AndroidJavaClass(className)) {
 				using (AndroidJavaObject context = jc.GetStatic<AndroidJavaObject>("currentActivity")) {
-					sCode = jcs.CallStatic<string>("getToken", new object[3]{(object)context, (object)email, (object)REQUEST_URL});
+					sCode = jcs.CallStatic<string>("getToken", new object[3]{context, email, REQUEST_URL});
 				}
 			}
 		}
