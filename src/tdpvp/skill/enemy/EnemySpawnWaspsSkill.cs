@@ -96,9 +96,9 @@ namespace tdpvp.skill.enemy{
 
 		void setPositionRandom (List<IEntity> summons){
 			BaseSolider entity = ((BaseSolider)_baseEntity);
-			// Targets the waypoint after the current one. Max clamps any index below -1 to 0,
-			// and Min keeps it on the last waypoint.
-			int index = UnityEngine.Mathf.Min (UnityEngine.Mathf.Max (0, entity.getMovePathIndex () + 1), entity.getMovePath ().Length - 1);
+			// Targets the waypoint after the current one, clamped to the path's first and last
+			// waypoints.
+			int index = UnityEngine.Mathf.Clamp (entity.getMovePathIndex () + 1, 0, entity.getMovePath ().Length - 1);
 			Vector2 vector = entity.getMovePath () [index];
 			Vector2 position;
 			foreach(IEntity solider in summons){
