@@ -126,11 +126,7 @@ public class WebAPIConfig : Singleton<WebAPIConfig> {
             else {
                 // On failure the server's msg is shown and the login buttons return, so the player
                 // can try again when the login scene is present.
-                Singleton<DontDestroy>.Instance.WatingPanel.gameObject.SetActive(false);
-                Toast.Instance.ShowToast((string)serverResult["msg"]);
-                if (LoginScene.Instance != null) {
-                    LoginScene.Instance.ShowLoginButtons();
-                }
+                OnLoginRequestFailed((string)serverResult["msg"]);
             }
 
         }, OnLoginRequestFailed));
