@@ -201,17 +201,24 @@ public class PvpAndSocialTests
         }
     }
 
+    /// <summary>tester's friend list, open on the friends tab once his one friend shows.</summary>
+    static FriendListDialog FriendList(GameWorld world)
+    {
+        LogIn(world, "tester");
+        world.Click("FriendsBtn");
+        FriendListDialog dialog = Top<FriendListDialog>();
+        dialog.allFriendToggle.group = dialog.friendRequestToggle.group = 1; // the two tabs, one toggle group as the dialog's prefab sets them
+        world.Click("allFriendToggle");
+        Assert.True(world.RunUntil(() => dialog.friendHolder.transform.childCount == 1));
+        return dialog;
+    }
+
     [Fact]
     public void TheFriendListShowsFriendsAndRequestsAndKeepsWhatThePlayerAnswers()
     {
         using (var world = new GameWorld())
         {
-            LogIn(world, "tester");
-            world.Click("FriendsBtn");
-            FriendListDialog dialog = Top<FriendListDialog>();
-            dialog.allFriendToggle.group = dialog.friendRequestToggle.group = 1; // the two tabs, one toggle group as the dialog's prefab sets them
-            world.Click("allFriendToggle");
-            Assert.True(world.RunUntil(() => dialog.friendHolder.transform.childCount == 1));
+            FriendListDialog dialog = FriendList(world);
             FriendItem friend = dialog.friendHolder.GetComponentInChildren<FriendItem>();
             Assert.Equal("rival", friend.userName.text);
             Assert.False(friend.onlineStatus.isEnabled);
@@ -244,12 +251,7 @@ public class PvpAndSocialTests
     {
         using (var world = new GameWorld())
         {
-            LogIn(world, "tester");
-            world.Click("FriendsBtn");
-            FriendListDialog dialog = Top<FriendListDialog>();
-            dialog.allFriendToggle.group = dialog.friendRequestToggle.group = 1;
-            world.Click("allFriendToggle");
-            Assert.True(world.RunUntil(() => dialog.friendHolder.transform.childCount == 1));
+            FriendListDialog dialog = FriendList(world);
             world.Click("friendRequestToggle");
             Assert.Equal("nova", dialog.requestHolder.GetComponentInChildren<FriendItem>().userName.text);
             // ace is asked while nova's request waits: the row that showed nova now shows the request to ace.
