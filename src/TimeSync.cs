@@ -35,19 +35,19 @@ public class TimeSync
     }
     public void OnGetTimeServer(Sfs2X.Entities.Data.ISFSObject data)
     {
-        var gameTime = data.GetFloat(ParamId.gameTime);
+        var gameTime = data.GetDouble(ParamId.gameTime);
         // Half the measured round trip stands in for the one-way delay, which assumes both
         // directions take equally long.
         float latency = (UnityEngine.Time.unscaledTime - timeSend) * 1000f / 2;
-        Offset = gameTime - GetTimeClient() - latency;
+        Offset = (float)(gameTime - GetTimeClient() - latency);
         UpdateClientOffset(Offset);
     }
     /// <summary>
     /// Milliseconds since the Unix epoch, in UTC.
     /// </summary>
-    public float GetTimeClient()
+    public double GetTimeClient()
     {
-        return (float)(System.DateTime.Now.ToUniversalTime().Subtract(new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc)).TotalMilliseconds);
+        return System.DateTime.Now.ToUniversalTime().Subtract(new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc)).TotalMilliseconds;
     }
 
 }

@@ -17,6 +17,13 @@ public class LobbyTests
             Assert.Equal("push-" + SystemInfo.deviceUniqueIdentifier, account.PushToken);
             Assert.Equal(TimeSync.Instance.Offset, account.ClientOffset);
 
+            // A server clock ten minutes ahead, answering within the frame, gives an offset of ten minutes.
+            TimeSync.Instance.GetTimeServer();
+            var reply = new Sfs2X.Entities.Data.SFSObject();
+            reply.PutDouble(ParamId.gameTime, TimeSync.Instance.GetTimeClient() + 600000);
+            TimeSync.Instance.OnGetTimeServer(reply);
+            Assert.InRange(TimeSync.Instance.Offset, 599900f, 600000f);
+
             // The gem button the Main scene holds follows the server's count.
             GemButton gems = new GameObject("GemButton", typeof(UIButton)).AddComponent<GemButton>();
             account.Info["userGems"] = 1250;
