@@ -17,6 +17,7 @@ namespace tdpvp.skill.hero{
 		float _revivePercent;
 		long _reviveTime;
 		int _healAllies;
+		bool _reviveRolled;
 		List<BaseEntity> _targets;
 
 		public HeroHolyLightSkill(BaseEntity container) : base(container) {
@@ -45,6 +46,7 @@ namespace tdpvp.skill.hero{
 				// the skill tries again next tick.
 				if(_isActived){
 					_currentCoolDown = 0.0f;
+					_reviveRolled = false;
 					_baseEntity.attackTarget(null,null,0,getName());  
 				}
 			}
@@ -71,8 +73,11 @@ namespace tdpvp.skill.hero{
 		}
 
 		void revivingFallen(){
-			// The revive chance is rolled on every activation attempt. With _revivePercent 0.3,
-			// about three attempts in ten search for fallen soldiers.
+			// The revive chance is rolled once per cooldown, not on each retry. With _revivePercent
+			// 0.3, about three activations in ten search for fallen soldiers.
+			if(_reviveRolled)
+				return;
+			_reviveRolled = true;
 			if(Random.NextDouble() <= _revivePercent){
 				List<BaseSolider> soliders = _extension.getPlayer(_baseEntity.playerId).findDeadSoliderInTime(_reviveTime, _range, _baseEntity.getPosition ());
 				if(soliders.Count > 0){
